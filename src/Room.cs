@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using ScenseBase;
-using RALNERIX_XMLHelper;
 using System.Collections.Generic;
 using System.Drawing.Drawing2D;
 

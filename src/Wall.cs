@@ -7,12 +7,10 @@ using System.Xml;
 using System.Linq;
 using CYNENOR_ComposeGroup;
 using CXML_XMLHelper;
-using CYNENORBaseDWG;
 using CXMTDOOR;
 using CYNENORWindow;
 using CYNENORBalcony;
 using CYNENORTextLine;
-using CYNENORGround;
 using ScenseBase;
 
 namespace ElteRel
@@ -852,7 +850,7 @@ namespace ElteRel
                 this.m_windowids.Add(windowid);
             }
 
-            XmlElement be = (XmlElement)oe.SelectSingleNode("balcony");
+            XmlElement be = (XmlElement)oe.SelectNodes("balcony")[1];
             String balconyids = be.GetAttribute("balconyids");
             string[] tempb;//数组类型的result
             tempb = balconyids.Split(',');
@@ -1574,7 +1572,7 @@ namespace ElteRel
             {
                 if (this.VALLELIAMouseClickWallOperate != null && this.VALLELIAMouseClickWall != null && this.VALLELIAMouseClickWall.N_WallType == WallType.WallType_PT)
                 {
-                    m_scene.VALLELIA_AddShowGrandPoints(null);
+                    m_scene.YYF_AddShowGrandPoints(null);
                     TextBox t = (TextBox)sender;
                     float str = Convert.ToSingle(t.Text);
                     double forlength1 = ScenseBase.CalTool.GetLineLength(this.m_start1, this.m_end1);
@@ -1615,7 +1613,7 @@ namespace ElteRel
                 if (this.VALLELIAMouseClickWallOperate != null && this.VALLELIAMouseClickWall != null &&
                     this.VALLELIAMouseClickWall.N_WallType == WallType.WallType_PT)
                 {
-                    m_scene.VALLELIA_AddShowGrandPoints(null);
+                    m_scene.YYF_AddShowGrandPoints(null);
                     TextBox t = (TextBox)sender;
                     float str = Convert.ToSingle(t.Text);
                     double forlength1 = ScenseBase.CalTool.GetLineLength(this.m_start2, this.m_end2);
@@ -3946,7 +3944,7 @@ namespace ElteRel
                 List<DrawObject> ground = m_scene.getObjList("ground");
                 deadWall.ForEach(x => r.getwalls().Remove(x));
                 r.getwalls().ForEach(x => newroomWS.Add(x));
-                r.VALLELIA_SetWalls(newroomWS, r.RoomGround);
+                r.YYF_SetWalls(newroomWS, r.RoomGround);
             }
         }
 
@@ -4122,7 +4120,7 @@ namespace ElteRel
             PointH p = new PointH();
             Wall w1 = PointWall[0];
             Wall w2 = PointWall[1];
-            bool isempty = ScenseBase.CalTool.VALLELIAGet2LineCrossPt(w1.getStartpoint(), w1.getEndpoint(), w2.getStartpoint(), w2.getEndpoint(), true, ref p);
+            bool isempty = ScenseBase.CalTool.Get2LineCrossPt(w1.getStartpoint(), w1.getEndpoint(), w2.getStartpoint(), w2.getEndpoint(), true, ref p);
             if (!isempty && !isthree)
             {
                 p = VALLELIAMoveWallCount11(PointWall[0], startMovePoint, endMovePoint, mousepoint, cur);
@@ -4954,7 +4952,7 @@ namespace ElteRel
                     {
                         if (this.VALLELIAMouseClickWallOperate != null && this.VALLELIAMouseClickWall != null && this.VALLELIAMouseClickWall.N_WallType == WallType.WallType_PT)
                         {
-                            m_scene.VALLELIA_AddShowGrandPoints(null);
+                            m_scene.YYF_AddShowGrandPoints(null);
                             TextBox t = (TextBox)sender;
                             float str = Convert.ToSingle(t.Text);
                             double forlength1 = ScenseBase.CalTool.GetLineLength(this.getStartpoint(), this.getEndpoint());
@@ -5040,7 +5038,7 @@ namespace ElteRel
         /// 取出墙体所有信息
         /// </summary>
         /// <returns></returns>
-        public List<PointH> VALLELIA_GetAllPoint()
+        public List<PointH> YYF_GetAllPoint()
         {
             List<PointH> p = new List<PointH>();
             p.Add(this.m_start);
@@ -5099,7 +5097,7 @@ namespace ElteRel
         /// </summary>
         /// <param name="curp"></param>
         /// <returns></returns>
-        public bool VALLELIA_GetWallStartOrPoint(PointH curp)
+        public bool YYF_GetWallStartOrPoint(PointH curp)
         {
             bool isstart = false;
             if (this.m_start.Equals(curp))
@@ -5174,7 +5172,7 @@ namespace ElteRel
         /// 获取该点所在端的墙中心线端点
         /// </summary>
         /// <param name="curp"></param>
-        public PointH VALLELIA_GetWallCenterPoint(PointH curp)
+        public PointH YYF_GetWallCenterPoint(PointH curp)
         {
             PointH p = new PointH();
             if (this.m_start.Equals(curp))

@@ -132,7 +132,7 @@ namespace ElteRel
 		/// Returns the point at the given length from one, in the direction from one to two, using
 		/// the same negated-Y convention as curWallset.
 		/// </summary>
-		public PointH YYF_CalWallEndPoint(PointH one,PointH two,float length)
+		public PointH VALLELIA_CalWallEndPoint(PointH one,PointH two,float length)
 		{
 			// A zero length returns a copy of the current wall's start, not of one, so m_CurWall
 			// must be set.

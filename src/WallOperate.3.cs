@@ -289,8 +289,8 @@ namespace ElteRel
                     {
                         lastwall.N_TextBoxIsUp = 1;
 
-                        lastwall.YYFMouseClickWall = optwall;
-                        lastwall.YYFMouseClickWallOperate = this;
+                        lastwall.VALLELIAMouseClickWall = optwall;
+                        lastwall.VALLELIAMouseClickWallOperate = this;
                         if (m_scene.m_WallDrawType == 0)
                         {
                             lastwall.New_CalWallDim(true);
@@ -307,7 +307,7 @@ namespace ElteRel
             {
                 // Arc walls show their own dimension. Normal walls show the dimensions of walls
                 // perpendicular to them.
-                optwall.YYFMouseClickWallOperate = this;
+                optwall.VALLELIAMouseClickWallOperate = this;
                 optwall.N_TextBoxIsUp = 1;
                 optwall.New_CalWallDim(false);
                 optwall.New_SetShowDim(true, showtext);
@@ -859,7 +859,7 @@ namespace ElteRel
                 {
                     m_scene.m_drawpanel.Focus();
                     m_scene.ResetTempObject();
-                    YYF_NewWallMove(YYF_Mouse_downPoint, screenCoord, m_CurWall);
+                    VALLELIA_NewWallMove(YYF_Mouse_downPoint, screenCoord, m_CurWall);
                     SetDim(m_CurWall,false);
                     New_ReCallAreals();
                     redraw();
@@ -926,7 +926,7 @@ namespace ElteRel
                 // Nothing is done while the cursor sits on one of the preview wall's own points.
                 if (m_CurWall.YYF_GetAllPoint().Contains(screenCoord))
                     return;
-                YYF_CreateWallMove(screenCoord, 200, true);
+                VALLELIA_CreateWallMove(screenCoord, 200, true);
             }
             else if (m_CreateState == WALL_CREATE_STATE.Wall_Create_AloneWall_First)
             {

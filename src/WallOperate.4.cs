@@ -51,10 +51,10 @@ namespace ElteRel
         /// Translates the whole wall by the mouse offset since the press. For example, a press at
         /// (100,100) and cur at (130,90) shifts both ends by (30,-10).
         /// </summary>
-        private void VALLELIA_NewWallMove_AloneWall(PointH VALLELIA_Mouse_downPoint, PointH cur,Wall m_CurWall)
+        private void YYF_NewWallMove_AloneWall(PointH VALLELIA_Mouse_downPoint, PointH cur,Wall m_CurWall)
         {
             /// <summary>清楚自动吸附捕获点。</summary>
-            m_scene.VALLELIA_AddShowGrandPoints(null);
+            m_scene.YYF_AddShowGrandPoints(null);
             // The offset is measured from the press point each time, so the caller must keep
             // VALLELIA_Mouse_downPoint in step with the last cur, or the offset would build up.
             float XLen = (cur.X - VALLELIA_Mouse_downPoint.X);
@@ -90,7 +90,7 @@ namespace ElteRel
             PointH pt;
             if (m_scene.m_WallDrawType == (int)WALL_DRAW_TYPE.WALL_CENTER)
             {
-                pt = VALLELIA_CenterCatchPoint(cur, catchLen);
+                pt = YYF_CenterCatchPoint(cur, catchLen);
                 // Nothing is done when the snapped point is unchanged, which avoids a redraw on
                 // every small mouse move inside the snap range.
                 if (m_scene.YF_AddFirstPoint == pt)
@@ -114,7 +114,7 @@ namespace ElteRel
             }
             else if (m_scene.m_WallDrawType == (int)WALL_DRAW_TYPE.WALL_INSIDE)
             {
-                pt = VALLELIA_InCatchPoint(cur, catchLen);
+                pt = YYF_InCatchPoint(cur, catchLen);
                 if (m_scene.YF_AddFirstPoint == pt)
                     return;
                 //显示标线
@@ -510,7 +510,7 @@ namespace ElteRel
                     redraw();
                     /// 创建下一个墙
                     m_CreateState = WALL_CREATE_STATE.WALL_CREATE_FIRST;
-                    VALLELIAFinishCreate();
+                    YYFFinishCreate();
                 }
             }
             else
@@ -723,7 +723,7 @@ namespace ElteRel
 
                     // 绘制下一个墙
                     m_CreateState = WALL_CREATE_STATE.WALL_CREATE_FIRST;
-                    VALLELIAFinishCreate();
+                    YYFFinishCreate();
                 }
             }
         }
@@ -935,7 +935,7 @@ namespace ElteRel
                 ReCalAll();
                 redraw();
                 m_CreateState = WALL_CREATE_STATE.WALL_CREATE_FIRST;
-                VALLELIAFinishCreate();
+                YYFFinishCreate();
             }
         }
 		#endregion

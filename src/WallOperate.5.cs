@@ -6,8 +6,8 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
-using CXMTWindow;
-using CXMTBalcony;
+using CYNENORWindow;
+using CYNENORBalcony;
 using CXMTDOOR;
 
 namespace ElteRel
@@ -581,7 +581,7 @@ namespace ElteRel
                 item.New_ReSetAutoRoom(walllist);
             }
             //计算墙的长度的时候依然需要计算，在另外部分墙体投影计算的时候，有一部分墙会被覆盖
-            walls.ForEach(x => x.YYF_CalWallMinLength());
+            walls.ForEach(x => x.VALLELIA_CalWallMinLength());
         }
         public void New_ReCalAllWall()
         {
@@ -624,7 +624,7 @@ namespace ElteRel
         }
         public void ReCalAll()
         {
-            List<House> houses = m_scene.getObjList("house");
+            List<House> houses = m_scene.getObjList("house").Cast<House>().ToList();
             foreach (House onehouse in houses)
             {
                 ReCalHouse(onehouse);
@@ -670,11 +670,11 @@ namespace ElteRel
             float totalArea = 0;
             userAreal = 0;
             //只计算匹配的墙体
-            List<House> houses = m_scene.getObjList("house");
+            List<House> houses = m_scene.getObjList("house").Cast<House>().ToList();
             foreach (House onehouse in houses)
             {
                 totalArea += CalAreaSize(onehouse);
-                List<Ground> grounds = onehouse.getObjList("floor");
+                List<Ground> grounds = onehouse.getObjList("floor").Cast<Ground>().ToList();
                 foreach(Ground oneground in grounds)
                 {
                     if (oneground.isRoomGround)
@@ -865,7 +865,7 @@ namespace ElteRel
                 {
                     onewall.setendPoint(catchpoint);
                 }
-                onewall.YYF_MoveObject(onewall.Y_StarOrEnd_Point, movestartPt, catchpoint);
+                onewall.VALLELIA_MoveObject(onewall.Y_StarOrEnd_Point, movestartPt, catchpoint);
 
                 //重算受影响房间的子地面及区域
                 foreach (Room item in room.getRoomsByWall(onewall))
@@ -876,7 +876,7 @@ namespace ElteRel
                     }
                 }
             }
-            m_CurWall.YYF_ReCalGround(rooms);
+            m_CurWall.VALLELIA_ReCalGround(rooms);
 
             ReCalHouse(m_scene.getcurhouse());
             redraw();
@@ -925,12 +925,12 @@ namespace ElteRel
                     if (curwall.getStartpoint() == OldPT)
                     {
                         curwall.setstartPoint(NewPT);
-                        curwall.YYF_MoveObject(curwall.getEndpoint(), OldPT, NewPT);
+                        curwall.VALLELIA_MoveObject(curwall.getEndpoint(), OldPT, NewPT);
                     }
                     if (curwall.getEndpoint() == OldPT)
                     {
                         curwall.setendPoint(NewPT);
-                        curwall.YYF_MoveObject(curwall.getStartpoint(), OldPT, NewPT);
+                        curwall.VALLELIA_MoveObject(curwall.getStartpoint(), OldPT, NewPT);
                     }
                     ReCalAll();
                     redraw();
@@ -1003,7 +1003,7 @@ namespace ElteRel
         /// </summary>
         /// <param name="curpoint">节点</param>
         /// <param name="OptPT">在此节点移动时处理墙的辅助点</param>
-        public List<Wall> YYF_GetWallByPoint(PointH curpoint,ref PointH OptPT)
+        public List<Wall> VALLELIA_GetWallByPoint(PointH curpoint,ref PointH OptPT)
         {
             List<Wall> listWall = new List<Wall>();
             List<Wall> Allwalls = m_scene.getcurhouse().N_GetCalWallList();

@@ -79,7 +79,7 @@ namespace ElteRel
              }
 
              if (MoveWallIsError == 3) {
-                 VALLELIA_Mouse_downPoint = NewPT;
+                 YYF_Mouse_downPoint = NewPT;
                  return ;
              }
 
@@ -299,7 +299,7 @@ namespace ElteRel
              {
                  // For codes 4 and 5, the far end is moved onto the line through the first end
                  // neighbour. Then every end neighbour is reattached there.
-                 CalTool.VALLELIAGet2LineCrossPt(EndPTWalls[0].getStartpoint(), EndPTWalls[0].getEndpoint(), CureWallStartTempPT, StartCrossPT, true, ref CureWallStartTempPT);
+                 CalTool.Get2LineCrossPt(EndPTWalls[0].getStartpoint(), EndPTWalls[0].getEndpoint(), CureWallStartTempPT, StartCrossPT, true, ref CureWallStartTempPT);
                  foreach (Wall endwall in EndPTWalls)
                  {
                     Wall wall=endwall ;
@@ -419,7 +419,7 @@ namespace ElteRel
                  }
                  if (EndOptComm == 5 || EndOptComm == 4)
                  {
-                     CalTool.VALLELIAGet2LineCrossPt(EndPTWalls[0].getStartpoint(), EndPTWalls[0].getEndpoint(), CureWallStartTempPT, StartCrossPT, true, ref EndCrossPT);
+                     CalTool.Get2LineCrossPt(EndPTWalls[0].getStartpoint(), EndPTWalls[0].getEndpoint(), CureWallStartTempPT, StartCrossPT, true, ref EndCrossPT);
                      foreach (Wall endwall in EndPTWalls)
                      {
                          Wall ew=endwall ;
@@ -443,7 +443,7 @@ namespace ElteRel
                  // when either code was 6, so in practice this handles code 1.
                  if (EndOptComm == 1 || EndOptComm == 6)
                  {
-                     CalTool.VALLELIAGet2LineCrossPt(EndNeedOptWall.getStartpoint(), EndNeedOptWall.getEndpoint(), CureWallStartTempPT, StartCrossPT, true, ref EndCrossPT);
+                     CalTool.Get2LineCrossPt(EndNeedOptWall.getStartpoint(), EndNeedOptWall.getEndpoint(), CureWallStartTempPT, StartCrossPT, true, ref EndCrossPT);
                      List<Room> EndHasRecaltRooms = new List<Room>();
                      // This also removes the chosen wall from the caller's end list.
                      EndPTWalls.Remove(EndNeedOptWall); 
@@ -562,7 +562,7 @@ namespace ElteRel
              
              if (EndOptComm == 5 || EndOptComm == 4)
              {
-                 CalTool.VALLELIAGet2LineCrossPt(EndPTWalls[0].getStartpoint(), EndPTWalls[0].getEndpoint(), CureWallStartTempPT, StartCrossPT, true, ref EndCrossPT);
+                 CalTool.Get2LineCrossPt(EndPTWalls[0].getStartpoint(), EndPTWalls[0].getEndpoint(), CureWallStartTempPT, StartCrossPT, true, ref EndCrossPT);
                  foreach (Wall endwall in EndPTWalls)
                  {
                     Wall ew=endwall;
@@ -581,7 +581,7 @@ namespace ElteRel
              }
              if (EndOptComm == 1 || EndOptComm == 6)
              {
-                 CalTool.VALLELIAGet2LineCrossPt(EndNeedOptWall.getStartpoint(), EndNeedOptWall.getEndpoint(), CureWallStartTempPT, StartCrossPT, true, ref EndCrossPT);
+                 CalTool.Get2LineCrossPt(EndNeedOptWall.getStartpoint(), EndNeedOptWall.getEndpoint(), CureWallStartTempPT, StartCrossPT, true, ref EndCrossPT);
                  Wall AddCrossWall22; 
                     
                     if (EndNeedOptWall.Y_StartOrEnd)
@@ -653,7 +653,7 @@ namespace ElteRel
                          newroomWS.Add(wall);
                      }
                  });
-                   Room.VALLELIA_SetWalls(newroomWS, Room.RoomGround);
+                   Room.YYF_SetWalls(newroomWS, Room.RoomGround);
 
              }
 
@@ -691,7 +691,7 @@ namespace ElteRel
             foreach (Wall wall in StartPTWalls)
             {
                 PointH _cross = new PointH();
-                bool iscross = CalTool.VALLELIAGet2LineCrossPt(NewStartPT, NewEndPT, wall.getStartpoint(), wall.getEndpoint(), true, ref _cross);//求交点位置
+                bool iscross = CalTool.Get2LineCrossPt(NewStartPT, NewEndPT, wall.getStartpoint(), wall.getEndpoint(), true, ref _cross);//求交点位置
                 if (iscross)
                 {
                     double distance = CalTool.GetLineLength(_cross, wall.Y_StarOrEnd_Point);//交点靠近原先端点的距离

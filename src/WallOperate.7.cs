@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using ScenseBase;
 using CXML_XMLHelper;
-using CXMTTextLine;
 using System.Drawing.Drawing2D;
 using System.Drawing;
 using CXMTDOOR;
-using CXMTWindow;
-using CXMTBalcony;
-using ColorSelector;
+using CYNENORWindow;
+using CYNENORBalcony;
 using System.Windows.Forms;
 
 namespace ElteRel
@@ -835,9 +833,9 @@ namespace ElteRel
 
                   List<List<Wall>> objlist2 = findroomwalls(pointH, pointH2, lists, allwalls);
 
-                  foreach (List<Wall> objlist in objlist2)
+                  foreach (List<Wall> objlist_in in objlist2)
                   {
-                      List<Wall> lists2 = objlist;
+                      List<Wall> lists2 = objlist_in;
                       // An outline needs more than three walls to count here. Smaller lists are
                       // dropped.
                       if (lists2.Count > 3)
@@ -974,9 +972,9 @@ namespace ElteRel
                       // overlap.
                       m_scene.getcurhouse().getRoomList().Remove(room);
                       m_scene.getcurhouse().delObject(room.getground());
-                      foreach (List<Wall> objlist in objlist2)
+                      foreach (List<Wall> objlist_in in objlist2)
                       {
-                          List<Wall> lists2 = objlist;
+                          List<Wall> lists2 = objlist_in;
                           if (lists2.Count > 3)
                           {
                               Room m_createroom = new Room(m_scene, "房间");

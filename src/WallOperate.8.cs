@@ -5,15 +5,11 @@ using System.Linq;
 using System.Windows.Forms;
 using ScenseBase;
 using CXML_XMLHelper;
-using CYNENORDoor;
 using CYNENORWindow;
 using CYNENORBalcony;
 using CYNENORTextLine;
-using CYNENORGround;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
-using ColorSelector;
-using CYNENORBaseDWG;
 
 namespace ElteRel
 {
@@ -473,7 +469,7 @@ namespace ElteRel
                     {
                         #region 从键盘输入从墙
 
-                        m_CurWall.YYFMouseClickWallOperate = this;
+                        m_CurWall.VALLELIAMouseClickWallOperate = this;
                         // Focus is set after redraw, so the box is on screen before it gets the
                         // keys.
                         m_CurWall.N_TextBoxIsUp = 2;
@@ -576,7 +572,7 @@ namespace ElteRel
 
             if (m_CurWall.N_WallType == WallType.CYNENOR_WALLTYPE_GENERAL)
             {
-                YYF_NewWallMove(oldPT, newPT, m_CurWall);
+                VALLELIA_NewWallMove(oldPT, newPT, m_CurWall);
                 SetDim(m_CurWall, false);
             }
             else if (m_CurWall.N_WallType == WallType.CYNENOR_WALLTYPE_ALONEWALL)

@@ -3,7 +3,6 @@ using System;
 using System.Windows.Forms;
 using CYNENOR_ComposeGroup;
 using CYNENORTextLine;
-using ColorSelector;
 
 namespace ElteRel
 {

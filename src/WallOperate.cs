@@ -26,6 +26,7 @@ namespace ElteRel
         private ToolStripMenuItem m_CtrCancel;
         private ToolStripMenuItem m_CtrBreak;
         private ToolStripMenuItem m_CtrBigBreak;
+        private ShowOption m_ShowOption;
         private bool m_Createwall_Type { get; set; }
         PointH m_mouseDownpos = null;
         List<Wall> m_hitWalls = new List<Wall>();
@@ -45,8 +46,8 @@ namespace ElteRel
         PointH m_mouserightpos = new PointH(0,0); // 初始右键的位置
         WALL_CREATE_STATE m_CreateState = WALL_CREATE_STATE.WALL_CREATE_FINISH;
         WALL_Click_STATE m_Last_ClickState = WALL_Click_STATE.SelectFirst;  // 增加临时变量，用于控制增加墙的时候，右键取消的位置  20180202
-        Hitinfo VALLELIA_Last_Hitinfo = new Hitinfo ();  // 增加临时变量 VALLELIA_Last_Hitinfo，用于控制批量删除墙时候的拖拽问题  20180202
-        PointH VALLELIA_Last_HitPoint = new PointH ();
+        Hitinfo YYF_Last_Hitinfo = new Hitinfo ();  // 增加临时变量 YYF_Last_Hitinfo，用于控制批量删除墙时候的拖拽问题  20180202
+        PointH YYF_Last_HitPoint = new PointH ();
 
         private List<Wall> m_arraylist = new List<Wall>();   // 这个东西记录的墙的容器，用于移动的时候限制是不是和原来的墙有冲突
 
@@ -58,7 +59,7 @@ namespace ElteRel
 
         public PointH MoveWallCenterpoint = new PointH();
 
-        public PointH VALLELIA_Mouse_downPoint = new PointH ();
+        public PointH YYF_Mouse_downPoint = new PointH ();
 
         public bool m_MovePointOrWall = true;   // 表示用户是选中的是墙的点，还是墙  true 表示选中的是墙的点  false 表示的选中的是墙
 
@@ -84,6 +85,21 @@ namespace ElteRel
             BaseOperate bopera = new RoomOperater(m_scene);
            m_scene.addoperate("RoomOperater",bopera);
             bopera.InitUI();
+
+            m_CtrWallDel = new ToolStripMenuItem("删除", null, WallDel_Click);
+            m_CtrProperty = new ToolStripMenuItem("属性", null, Property_Click);
+            m_CtrCancel = new ToolStripMenuItem("取消", null, Cancel_Click);
+            m_CtrBreak = new ToolStripMenuItem("打断", null, Break_Click);
+            m_CtrBigBreak = new ToolStripMenuItem("开口", null, m_CtrBigBreak_Click);
+            m_CtrcontextMenuwall = new ContextMenuStrip();
+            m_CtrcontextMenuwall.Items.AddRange(new ToolStripItem[] { m_CtrWallDel, m_CtrProperty, m_CtrCancel, m_CtrBreak, m_CtrBigBreak });
+
+            m_ShowOption = new ShowOption();
+            m_ShowOption.OnDeleteWall += m_ShowOption_OnDeleteWall;
+            m_ShowOption.OnLockWall += m_ShowOption_OnLockWall;
+            m_ShowOption.OnSplitWall += m_ShowOption_OnSplitWall;
+            m_ShowOption.Dock = DockStyle.Top;
+            m_scene.m_drawpanel.Controls.Add(m_ShowOption);
         }
 
         private void m_CtrBigBreak_Click(object sender, EventArgs e)
@@ -492,7 +508,7 @@ namespace ElteRel
                 m_CurWall.Fill_Center_Wall();
                 addWall(m_CurWall);
                 m_CurWall.New_SetShowDim(false, false);
-                VALLELIAFinishCreate_AloneWall();
+                YYFFinishCreate_AloneWall();
             }
         
         }
@@ -526,7 +542,7 @@ namespace ElteRel
                         // Moves the wall end as the mouse would, with a snap range of 10, then
                         // commits it as a drawn segment.
                         VALLELIA_CreateWallMove(new PointH(newx, newy), 10f, false);
-                        VALLELIA_CalDrawWall();
+                        YYF_CalDrawWall();
                         m_scene.New_SetAngle(false);
                     }
                 }
@@ -569,7 +585,7 @@ namespace ElteRel
                 
 
                     VALLELIA_CreateWallMove (nextpn ,10f, false);
-                    VALLELIA_CalDrawWall();
+                    YYF_CalDrawWall();
                 }
                 else if (m_CreateState == WALL_CREATE_STATE.Wall_Create_AloneWall_Next )  // 独立墙体 第一点已经确定，第二点正在创建
                 {
@@ -578,7 +594,7 @@ namespace ElteRel
                     m_CurWall.Fill_Center_Wall();
                     addWall(m_CurWall);
                     m_CurWall.New_SetShowDim(false, false);
-                    VALLELIAFinishCreate_AloneWall();
+                    YYFFinishCreate_AloneWall();
                 } 
                 m_scene.New_SetAngle(false);
 

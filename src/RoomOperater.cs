@@ -1,0 +1,11 @@
+using ScenseBase;
+
+namespace ElteRel
+{
+    public class RoomOperater : BaseOperate
+    {
+        public RoomOperater(Scene sc) : base(sc, "RoomOperater")
+        {
+        }
+    }
+}

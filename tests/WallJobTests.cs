@@ -1,0 +1,22 @@
+using System.Linq;
+using ScenseBase;
+using Xunit;
+
+namespace ElteRel.Tests
+{
+    public class WallJobTests
+    {
+        private readonly PlanFixture m_plan = new PlanFixture();
+
+        [Fact]
+        public void OuterWallChainClosesIntoRoomWithFloor()
+        {
+            m_plan.DrawRoom(1000, 1000, 5000, 1000, 5000, 4000, 1000, 4000);
+            Assert.Equal(4, m_plan.House.getWallList(true).Count);
+            Room room = (Room)m_plan.House.getRoomList().Single();
+            // The floor lies inside the 240 mm walls: 3760 × 2760 mm.
+            Assert.Equal(10.3776f, room.getground().areal, 3);
+            Assert.Equal(10.3776f, m_plan.Scene.m_Areal, 3);
+        }
+    }
+}
