@@ -1,6 +1,11 @@
 using System.Drawing;
 using System.Windows.Forms;
 using ScenseBase;
+using Xunit;
+
+// Scenes draw through libgdiplus and Pango, which crash (SIGSEGV in GdipDrawString) when two
+// test classes draw at once, so the classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace ElteRel.Tests
 {

@@ -333,13 +333,14 @@ namespace ScenseBase
         }
 
         /// <summary>
-        /// Shows the element property bar at p with the clicked object's data.
+        /// Shows the element property bar with its lower left corner at p, so it does not cover
+        /// the clicked object, with that object's data.
         /// </summary>
         public void New_ShowEleBar(PointH p)
         {
             Point sp = ModelToScreen(p);
             m_elegrid.SelectedObject = New_ClickMessage;
-            m_elebar.Location = new Point(Math.Max(0, Math.Min(sp.X, m_drawpanel.Width - m_elebar.Width)), Math.Max(0, Math.Min(sp.Y, m_drawpanel.Height - m_elebar.Height)));
+            m_elebar.Location = new Point(Math.Max(0, Math.Min(sp.X, m_drawpanel.Width - m_elebar.Width)), Math.Max(0, Math.Min(sp.Y - m_elebar.Height, m_drawpanel.Height - m_elebar.Height)));
             m_elebar.Visible = true;
             m_elebar.BringToFront();
         }
