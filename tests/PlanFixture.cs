@@ -1,4 +1,5 @@
-using System.Drawing;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using ScenseBase;
 using Xunit;
@@ -10,45 +11,72 @@ using Xunit;
 namespace ElteRel.Tests
 {
     /// <summary>
-    /// A drawing panel whose mouse and key events the tests raise, in pixels.
+    /// Raises the events a user's mouse and keys raise on a control, in pixels.
     /// </summary>
-    public class TestPanel : UserControl
+    public static class ControlInput
     {
-        public void Down(int x, int y, MouseButtons b = MouseButtons.Left)
+        private static void Raise(Control c, string name, object args)
         {
-            OnMouseDown(new MouseEventArgs(b, 1, x, y, 0));
-            OnMouseUp(new MouseEventArgs(b, 1, x, y, 0));
+            typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { args });
         }
 
-        public void MoveTo(int x, int y, MouseButtons b = MouseButtons.None)
+        public static void Down(this Control c, int x, int y, MouseButtons b = MouseButtons.Left)
         {
-            OnMouseMove(new MouseEventArgs(b, 0, x, y, 0));
+            Raise(c, "OnMouseDown", new MouseEventArgs(b, 1, x, y, 0));
+            Raise(c, "OnMouseUp", new MouseEventArgs(b, 1, x, y, 0));
         }
 
-        public void Press(Keys k)
+        public static void MoveTo(this Control c, int x, int y, MouseButtons b = MouseButtons.None)
         {
-            OnKeyDown(new KeyEventArgs(k));
+            Raise(c, "OnMouseMove", new MouseEventArgs(b, 0, x, y, 0));
+        }
+
+        public static void Drag(this Control c, int x, int y, int tx, int ty)
+        {
+            MoveTo(c, x, y);
+            Raise(c, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            MoveTo(c, tx, ty, MouseButtons.Left);
+            Raise(c, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, tx, ty, 0));
+        }
+
+        public static void Press(this Control c, Keys k)
+        {
+            Raise(c, "OnKeyDown", new KeyEventArgs(k));
+            Raise(c, "OnKeyUp", new KeyEventArgs(k));
+        }
+
+        public static void PressEnter(this TextBox box)
+        {
+            Raise(box, "OnKeyUp", new KeyEventArgs(Keys.Return));
         }
     }
 
     /// <summary>
-    /// A scene on a test panel with the operates registered as the main window registers them.
-    /// Model millimetres map to panel pixels as 60 + mm / 20.
+    /// The main window's scene and drawing panel, driven as a user drives them. Model
+    /// millimetres map to panel pixels as 60 + mm / 20.
     /// </summary>
-    public class PlanFixture
+    public class PlanFixture : System.IDisposable
     {
-        public readonly TestPanel Panel = new TestPanel { Size = new Size(800, 600) };
-        public readonly Scene Scene;
+        public readonly MainForm Form = new MainForm();
 
         public PlanFixture()
         {
-            Scene = new Scene(Panel);
-            WallOperate wo = new WallOperate(Scene);
-            Scene.addoperate("WallOperate", wo);
-            wo.InitUI();
-            Scene.addoperate("Operator", new Operator(Scene));
-            Scene.addoperate("GroundOperate", new GroundOperate(Scene));
-            Scene.setcuroperate("Operator");
+            Form.Show();
+        }
+
+        public void Dispose()
+        {
+            Form.Dispose();
+        }
+
+        public UserControl Panel
+        {
+            get { return Form.m_drawpanel; }
+        }
+
+        public Scene Scene
+        {
+            get { return Form.m_scene; }
         }
 
         public House House
@@ -63,14 +91,34 @@ namespace ElteRel.Tests
 
         public void Command(string cmd)
         {
-            Scene.setcuroperate("WallOperate");
-            Scene.ActCommand(cmd);
+            Form.Command(cmd);
         }
 
         public void Click(float x, float y, MouseButtons b = MouseButtons.Left)
         {
             Panel.MoveTo(Px(x), Px(y));
             Panel.Down(Px(x), Px(y), b);
+        }
+
+        /// <summary>
+        /// Runs action while a timer in the modal loop answers the message box it shows with OK.
+        /// </summary>
+        public void AnsweringOk(System.Action action)
+        {
+            using (Timer timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != Form);
+                    if (box != null)
+                    {
+                        timer.Stop();
+                        box.DialogResult = DialogResult.OK;
+                    }
+                };
+                timer.Start();
+                action();
+            }
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using ScenseBase;
 using Xunit;
@@ -11,20 +10,18 @@ namespace ElteRel.Tests
     /// The drawing jobs J2 and J4-J9 of JOBS.md, and the rules they rest on, driven by mouse and
     /// key events on the panel.
     /// </summary>
-    public class WallDrawJobTests
+    public class WallDrawJobTests : System.IDisposable
     {
         private readonly PlanFixture m_plan = new PlanFixture();
+
+        public void Dispose()
+        {
+            m_plan.Dispose();
+        }
 
         private Wall[] Walls
         {
             get { return m_plan.House.getWallList(true).ToArray(); }
-        }
-
-        /// <summary>Enter in a box, as the box raises it when the user releases the key.</summary>
-        private static void Enter(TextBox box)
-        {
-            typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(box, new object[] { new KeyEventArgs(Keys.Return) });
         }
 
         private static void AssertAt(float x, float y, PointH p)
@@ -81,13 +78,7 @@ namespace ElteRel.Tests
         [InlineData("L形房间", 4000, 2000, 4000, 2000, 6, 10.1376)] // 3760 × 1760 + 1760 × 2000
         public void J4_TypedRoomIsPlacedWhereClicked(string type, float a, float b, float c, float d, int walls, double areal)
         {
-            CreateRoomInfo info = m_plan.Scene.New_CreateRoom;
-            info.RoomTP = type;
-            info.LenA = a;
-            info.LenB = b;
-            info.LenC = c;
-            info.LenD = d;
-            m_plan.Command("createroom");
+            m_plan.Form.CreateRoom(type, a, b, c, d);
             m_plan.Click(6000, 5000);
             Assert.Equal(walls, Walls.Length);
             Room room = (Room)m_plan.House.getRoomList().Single();
@@ -141,7 +132,7 @@ namespace ElteRel.Tests
             TextBox box = m_plan.Panel.Controls.OfType<TextBox>().Single(t => t.Visible && t != m_plan.Scene.New_ShowAng_TxtBox);
             Assert.Equal("3", box.Text);
             box.Text = "3000";
-            Enter(box);
+            box.PressEnter();
             AssertAt(2800, 3400, Walls.Single().getEndpoint());
         }
 
@@ -156,7 +147,7 @@ namespace ElteRel.Tests
             TextBox box = m_plan.Scene.New_ShowAng_TxtBox;
             Assert.True(box.Visible);
             box.Text = "90";
-            Enter(box);
+            box.PressEnter();
             Wall w = Walls[1];
             Assert.Equal(4000, w.getEndpoint().X, 0);
             Assert.Equal(Math.Sqrt(5) * 1000, Math.Abs(w.getEndpoint().Y - 5000), 0);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using CXMTDOOR;
@@ -15,9 +14,14 @@ namespace ElteRel.Tests
     /// events on the panel, the context menu, the option bar and the element bar WallOperate and
     /// the Scene put on it.
     /// </summary>
-    public class WallEditJobTests
+    public class WallEditJobTests : System.IDisposable
     {
         private readonly PlanFixture m_plan = new PlanFixture();
+
+        public void Dispose()
+        {
+            m_plan.Dispose();
+        }
 
         // A 4000 × 3000 room of 240 mm outer walls; a right click then leaves the drawing tool.
         private void DrawRoom()
@@ -38,19 +42,10 @@ namespace ElteRel.Tests
             return m_plan.House.getWallList(true).Single(w => w.isSelected());
         }
 
-        private void Raise(string handler, MouseButtons b, float x, float y)
-        {
-            typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(m_plan.Panel, new object[] { new MouseEventArgs(b, 1, PlanFixture.Px(x), PlanFixture.Px(y), 0) });
-        }
-
         // Press at (x, y), move to (tx, ty) with the left button held, release there.
         private void Drag(float x, float y, float tx, float ty)
         {
-            m_plan.Panel.MoveTo(PlanFixture.Px(x), PlanFixture.Px(y));
-            Raise("OnMouseDown", MouseButtons.Left, x, y);
-            m_plan.Panel.MoveTo(PlanFixture.Px(tx), PlanFixture.Px(ty), MouseButtons.Left);
-            Raise("OnMouseUp", MouseButtons.Left, tx, ty);
+            m_plan.Panel.Drag(PlanFixture.Px(x), PlanFixture.Px(y), PlanFixture.Px(tx), PlanFixture.Px(ty));
         }
 
         private static IEnumerable<Control> All(Control c)
@@ -132,8 +127,7 @@ namespace ElteRel.Tests
             Wall right = WallAt(5000, 2500);
             TextBox box = right.m_textline.showtxt;
             box.Text = "2000";
-            typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(box, new object[] { new KeyEventArgs(Keys.Return) });
+            box.PressEnter();
             Assert.Equal(2000, top.getStartpoint().Y, 1);
             Assert.Equal(2000, top.getEndpoint().Y, 1);
         }
@@ -153,20 +147,7 @@ namespace ElteRel.Tests
         {
             DrawRoom();
             Wall top = Select(3000, 1000);
-            // "确定删除吗?" is modal: a timer running in its message loop answers OK.
-            Timer timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault();
-                if (box != null)
-                {
-                    timer.Stop();
-                    box.DialogResult = DialogResult.OK;
-                }
-            };
-            timer.Start();
-            MenuItem("删除");
-            timer.Dispose();
+            m_plan.AnsweringOk(() => MenuItem("删除"));
             Assert.DoesNotContain(top, m_plan.House.getWallList(true));
             Assert.Equal(3, m_plan.House.getWallList(true).Count);
             Assert.Empty(m_plan.House.getRoomList());

@@ -4,9 +4,14 @@ using Xunit;
 
 namespace ElteRel.Tests
 {
-    public class WallJobTests
+    public class WallJobTests : System.IDisposable
     {
         private readonly PlanFixture m_plan = new PlanFixture();
+
+        public void Dispose()
+        {
+            m_plan.Dispose();
+        }
 
         [Fact]
         public void OuterWallChainClosesIntoRoomWithFloor()
