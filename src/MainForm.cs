@@ -56,9 +56,7 @@ namespace ElteRel
             m_scene.addoperate("GroundOperate", new GroundOperate(m_scene));
             m_scene.setcuroperate("Operator");
 
-            m_drawpanel.MouseDown += (s, e) => UpdateAreal();
-            m_drawpanel.MouseUp += (s, e) => UpdateAreal();
-            m_drawpanel.KeyUp += (s, e) => UpdateAreal();
+            m_drawpanel.Invalidated += (s, e) => UpdateAreal();
             UpdateAreal();
         }
 
@@ -82,7 +80,7 @@ namespace ElteRel
             drawing.DropDownItems.Add("沿中线", null, (s, e) => m_scene.m_WallDrawType = (int)WALL_DRAW_TYPE.WALL_CENTER);
             drawing.DropDownItems.Add("沿内侧", null, (s, e) => m_scene.m_WallDrawType = (int)WALL_DRAW_TYPE.WALL_INSIDE);
             ToolStripMenuItem edit = new ToolStripMenuItem("编辑");
-            edit.DropDownItems.Add("删除", null, (s, e) => { WallTool(); m_wallOperate.New_DeleteObj(); UpdateAreal(); });
+            edit.DropDownItems.Add("删除", null, (s, e) => { WallTool(); m_wallOperate.New_DeleteObj(); });
             edit.DropDownItems.Add("锁定", null, (s, e) => { WallTool(); m_wallOperate.AddLock(true); });
             edit.DropDownItems.Add("解锁", null, (s, e) => { WallTool(); m_wallOperate.AddLock(false); });
             edit.DropDownItems.Add("重新计算", null, (s, e) => Command("recal"));
@@ -103,7 +101,6 @@ namespace ElteRel
             WallTool();
             m_scene.ActCommand(cmd);
             m_scene.draw();
-            UpdateAreal();
             m_drawpanel.Focus();
         }
 
@@ -172,7 +169,6 @@ namespace ElteRel
             m_scene.finshEnd();
             m_scene.ResetHouse();
             m_scene.draw();
-            UpdateAreal();
         }
 
         /// <summary>
@@ -239,7 +235,6 @@ namespace ElteRel
             }
             m_wallOperate.New_ReCalAllRooms();
             m_scene.draw();
-            UpdateAreal();
             return true;
         }
 
