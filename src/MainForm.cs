@@ -253,12 +253,9 @@ namespace ElteRel
                 g.SmoothingMode = SmoothingMode.AntiAlias;
                 g.ScaleTransform(scale, scale);
                 g.TranslateTransform(-r.Left, -r.Top);
-                foreach (string type in new string[] { "floor", "wall", "door", "window", "balcony" })
+                foreach (DrawObject d in m_scene.getDrawObjects())
                 {
-                    foreach (DrawObject d in m_scene.getcurhouse().getObjList(type).ToArray())
-                    {
-                        d.DrawHouseImage(g);
-                    }
+                    d.DrawHouseImage(g);
                 }
                 bmp.Save(path, ImageFormat.Png);
             }

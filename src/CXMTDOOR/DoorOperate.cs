@@ -16,10 +16,8 @@ namespace CXMTDOOR
         {
             DOOR door = new DOOR(m_scene, name);
             door.objCNname = name;
-            door.visible = true;
             door.Doorwidth = door.Door.BodyRect.Width;
             door.DoorThickness = door.Door.BodyRect.Height;
-            door.setAngle(0f);
             return door;
         }
     }

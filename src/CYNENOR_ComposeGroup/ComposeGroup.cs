@@ -1,6 +1,3 @@
-using System.Globalization;
-using System.Xml;
-using CXML_XMLHelper;
 using ScenseBase;
 
 namespace CYNENOR_ComposeGroup
@@ -28,24 +25,6 @@ namespace CYNENOR_ComposeGroup
         public override DrawObject instance(Scene s, string n)
         {
             return new ComposeGroup(s, n);
-        }
-
-        public override XmlNode savetoxml(XmlDocument d)
-        {
-            XmlElement e = d.CreateElement("object");
-            base.SavetBaseXml(e);
-            e.SetAttribute("position", PointTool.getPoint(this.Position, ','));
-            e.SetAttribute("wallid", this.N_wallid.ToString(CultureInfo.InvariantCulture));
-            return e;
-        }
-
-        public override bool loadfromxml(XmlNode n)
-        {
-            XmlElement e = (XmlElement)n;
-            base.LoadBaseXml(e);
-            this.Position = PointTool.getPoint("position", e, ',');
-            this.N_wallid = long.Parse(e.GetAttribute("wallid"), CultureInfo.InvariantCulture);
-            return true;
         }
     }
 }

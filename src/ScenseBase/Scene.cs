@@ -432,12 +432,9 @@ namespace ScenseBase
         {
             Graphics g = getGraphics();
             g.Clear(Color.White);
-            foreach (string type in new string[] { "floor", "wall", "door", "window", "balcony", "composegroup" })
+            foreach (DrawObject d in getDrawObjects())
             {
-                foreach (DrawObject d in m_curhouse.getObjList(type).ToList())
-                {
-                    d.draw();
-                }
+                d.draw();
             }
             foreach (DrawObject d in m_tempobjects.ToList())
             {
@@ -532,13 +529,19 @@ namespace ScenseBase
             g.ScaleTransform(s, s);
             g.TranslateTransform(-(r.Left + r.Width / 2), -(r.Top + r.Height / 2));
             PointH c = new PointH(r.Left + r.Width / 2, r.Top + r.Height / 2);
-            foreach (string type in new string[] { "floor", "wall", "door", "window", "balcony" })
+            foreach (DrawObject d in getDrawObjects())
             {
-                foreach (DrawObject d in m_curhouse.getObjList(type).ToList())
-                {
-                    d.New_DrawSmallMap(g, c);
-                }
+                d.New_DrawSmallMap(g, c);
             }
+        }
+
+        /// <summary>
+        /// The objects of the current house in drawing order: floors, walls, openings, compose
+        /// groups. A copy, since drawing a degenerate wall takes it out of the house.
+        /// </summary>
+        internal List<DrawObject> getDrawObjects()
+        {
+            return new string[] { "floor", "wall", "door", "window", "balcony", "composegroup" }.SelectMany(t => m_curhouse.getObjList(t)).ToList();
         }
 
         #endregion
