@@ -20,7 +20,8 @@ namespace ElteRel
     {
         private static readonly string[] PlanClasses = { "wall", "door", "window", "balcony" };
 
-        public readonly UserControl m_drawpanel;
+        // A plain control, not a container, so that Focus() gives it the keys itself.
+        public readonly Control m_drawpanel;
         public readonly Scene m_scene;
         private WallOperate m_wallOperate;
         private Panel m_smallmap;
@@ -31,7 +32,7 @@ namespace ElteRel
             Text = "ElteRel";
             Size = new Size(1100, 760);
 
-            m_drawpanel = new UserControl();
+            m_drawpanel = new Control();
             m_drawpanel.Dock = DockStyle.Fill;
             m_drawpanel.BackColor = Color.White;
             m_smallmap = new Panel();

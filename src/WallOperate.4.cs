@@ -177,6 +177,7 @@ namespace ElteRel
         /// </summary>
         private void m_ShowOption_OnLockWall(object sender, EventArgs e)
         {
+            AddLock(true);
         }
 
 

@@ -872,7 +872,7 @@ namespace ElteRel
         }
         public override void OnFinshOp()
         {
-            
+            m_CurWall = null;   // 离开墙工具时不再持有墙
         }
         /// <summary>
         /// Returns true when neither wall's far end, or its corners, lies inside the other wall's

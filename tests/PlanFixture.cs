@@ -69,7 +69,7 @@ namespace ElteRel.Tests
             Form.Dispose();
         }
 
-        public UserControl Panel
+        public Control Panel
         {
             get { return Form.m_drawpanel; }
         }
@@ -105,6 +105,14 @@ namespace ElteRel.Tests
         /// </summary>
         public void AnsweringOk(System.Action action)
         {
+            Answering(box => box.DialogResult = DialogResult.OK, action);
+        }
+
+        /// <summary>
+        /// Runs action while a timer in the modal loop hands the dialog it shows to answer.
+        /// </summary>
+        public void Answering(System.Action<Form> answer, System.Action action)
+        {
             using (Timer timer = new Timer { Interval = 50 })
             {
                 timer.Tick += (s, e) =>
@@ -113,7 +121,7 @@ namespace ElteRel.Tests
                     if (box != null)
                     {
                         timer.Stop();
-                        box.DialogResult = DialogResult.OK;
+                        answer(box);
                     }
                 };
                 timer.Start();

@@ -137,6 +137,22 @@ namespace ElteRel.Tests
         }
 
         [Fact]
+        public void J7_PanelTakesTheKeysBackAfterTypedLength()
+        {
+            m_plan.Command("createOutWall");
+            m_plan.Click(1000, 1000);
+            m_plan.Panel.MoveTo(PlanFixture.Px(4000), PlanFixture.Px(1000));
+            m_plan.Panel.Press(Keys.D3);
+            TextBox box = m_plan.Panel.Controls.OfType<TextBox>().Single(t => t.Visible && t != m_plan.Scene.New_ShowAng_TxtBox);
+            Assert.True(box.Focused);
+            box.Text = "3000";
+            box.PressEnter();
+            // The wall tool focuses the panel on the next move, so the next wall's keys reach it.
+            m_plan.Panel.MoveTo(PlanFixture.Px(4000), PlanFixture.Px(3000));
+            Assert.True(m_plan.Panel.Focused);
+        }
+
+        [Fact]
         public void J8_TypedAngleTurnsNextWallFromPreviousKeepingLength()
         {
             m_plan.Command("createOutWall");
@@ -145,7 +161,7 @@ namespace ElteRel.Tests
             m_plan.Panel.MoveTo(PlanFixture.Px(5000), PlanFixture.Px(7000)); // 2236 long, 63° below it
             m_plan.Panel.Press(Keys.Space);
             TextBox box = m_plan.Scene.New_ShowAng_TxtBox;
-            Assert.True(box.Visible);
+            Assert.True(box.Focused);
             box.Text = "90";
             box.PressEnter();
             Wall w = Walls[1];

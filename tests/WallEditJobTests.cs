@@ -58,6 +58,16 @@ namespace ElteRel.Tests
             m_plan.Panel.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == text).PerformClick();
         }
 
+        private IEnumerable<TextBox> VisibleBoxes()
+        {
+            return m_plan.Panel.Controls.OfType<TextBox>().Where(t => t.Visible);
+        }
+
+        private void OptionButton(string text)
+        {
+            All(m_plan.Panel).OfType<ShowOption>().Single().Items.Cast<ToolStripItem>().Single(i => i.Text == text).PerformClick();
+        }
+
         private DOOR Door()
         {
             return m_plan.House.getObjList("door").Cast<DOOR>().Single();
@@ -133,6 +143,19 @@ namespace ElteRel.Tests
         }
 
         [Fact]
+        public void LengthBoxesGoWithTheSelection()
+        {
+            DrawRoom();
+            Select(3000, 1000);
+            Assert.Equal(2, VisibleBoxes().Count());
+            m_plan.Click(3000, 2500);
+            Assert.Empty(VisibleBoxes());
+            Select(3000, 1000);
+            m_plan.AnsweringOk(() => MenuItem("删除"));
+            Assert.Empty(VisibleBoxes());
+        }
+
+        [Fact]
         public void J18_ArrowKeyNudgesSelectedWall()
         {
             DrawRoom();
@@ -172,6 +195,23 @@ namespace ElteRel.Tests
         }
 
         [Fact]
+        public void RightClickMenuActsOnTheSelectedWall()
+        {
+            DrawRoom();
+            Wall top = Select(3000, 1000);
+            m_plan.Click(3000, 1000, MouseButtons.Right);
+            MenuItem("打断");
+            Assert.Same(top, Door().getWall());
+            m_plan.Click(3000, 1000, MouseButtons.Right);
+            m_plan.Answering(f =>
+            {
+                f.Controls.OfType<TextBox>().First().Text = "400";
+                f.Controls.OfType<Button>().Single(b => b.Text == "确定").PerformClick();
+            }, () => MenuItem("属性"));
+            Assert.Equal(400, top.wallwidth);
+        }
+
+        [Fact]
         public void J21_BigBreakAddsVisibleOpeningSpanningClearLength()
         {
             DrawRoom();
@@ -188,7 +228,7 @@ namespace ElteRel.Tests
         {
             DrawRoom();
             Select(3000, 1000);
-            All(m_plan.Panel).OfType<ShowOption>().Single().Items.Cast<ToolStripItem>().Single(i => i.Text == "拆分").PerformClick();
+            OptionButton("拆分");
             List<Wall> halves = m_plan.House.getWallList(true).Where(w => w.getStartpoint().Y == 1000 && w.getEndpoint().Y == 1000).ToList();
             Assert.Equal(2, halves.Count);
             Assert.Equal(5, m_plan.House.getWallList(true).Count);
@@ -202,9 +242,22 @@ namespace ElteRel.Tests
         {
             DrawRoom();
             Wall top = Select(3000, 1000);
-            m_plan.Scene.getOperateror("WallOperate").AddLock(true);
+            OptionButton("锁定");
             XmlElement e = (XmlElement)top.savetoxml(new XmlDocument());
             Assert.Equal("1", e.GetAttribute("lock"));
+        }
+
+        [Fact]
+        public void SplitAndLockLeaveTheWallAloneOnceDeselected()
+        {
+            DrawRoom();
+            Wall top = Select(3000, 1000);
+            m_plan.Click(3000, 2500);
+            OptionButton("拆分");
+            OptionButton("锁定");
+            m_plan.Form.Controls.OfType<MenuStrip>().Single().Items.Cast<ToolStripMenuItem>().Single(i => i.Text == "编辑").DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "锁定").PerformClick();
+            Assert.Equal(4, m_plan.House.getWallList(true).Count);
+            Assert.Equal("0", ((XmlElement)top.savetoxml(new XmlDocument())).GetAttribute("lock"));
         }
 
         [Fact]

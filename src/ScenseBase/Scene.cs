@@ -34,6 +34,7 @@ namespace ScenseBase
         private long m_lastid = 0;
 
         private bool m_angShow = false;
+        private bool m_angShowTxt = false;
         private PointH m_angCenter;
         private PointH m_angFrom;
         private PointH m_angTo;
@@ -50,7 +51,6 @@ namespace ScenseBase
         public float m_floorheigth = 2800;
         public float m_SkbHeight = 100;
         public float m_Areal = 0;
-        public bool New_ShowAng_IsShowTxt = false;
         public TextBox New_ShowAng_TxtBox;
         public bool New_ShowInsertBackImg = false;
         public string New_OpenFilePath = "";
@@ -101,6 +101,27 @@ namespace ScenseBase
             m_drawpanel.KeyDown += m_drawpanel_KeyDown;
         }
 
+        /// <summary>
+        /// Whether the angle box is up. It shows or hides at once, so it can take the focus
+        /// straight away, and it comes up holding the angle on display.
+        /// </summary>
+        public bool New_ShowAng_IsShowTxt
+        {
+            get
+            {
+                return m_angShowTxt;
+            }
+            set
+            {
+                if (value && !m_angShowTxt && isAngleShown())
+                {
+                    New_ShowAng_TxtBox.Text = Math.Round(getShownAngle()).ToString();
+                }
+                m_angShowTxt = value;
+                New_ShowAng_TxtBox.Visible = value;
+            }
+        }
+
         public Cursor N_MouseCursorType
         {
             get
@@ -120,15 +141,9 @@ namespace ScenseBase
         /// </summary>
         internal void ResetHouse()
         {
-            foreach (DrawObject d in m_tempobjects.Concat(m_houses.Cast<House>().SelectMany(h => h.getObectList())))
-            {
-                if (d is CYNENORTextLine.TextLine)
-                {
-                    ((CYNENORTextLine.TextLine)d).showtxt.Visible = false;
-                }
-            }
+            hideBoxes(m_houses.Cast<House>().SelectMany(h => h.getObectList()));
             m_houses.Clear();
-            m_tempobjects.Clear();
+            ResetTempObject();
             m_grandpoints = null;
             YF_AddFirstPoint = null;
             m_curhouse = new House(this, "house");
@@ -239,9 +254,21 @@ namespace ScenseBase
             }
         }
 
+        /// <summary>
+        /// Drops the temporary objects; the edit boxes of dropped dimension lines go with them.
+        /// </summary>
         public void ResetTempObject()
         {
+            hideBoxes(m_tempobjects);
             m_tempobjects.Clear();
+        }
+
+        private static void hideBoxes(IEnumerable<DrawObject> objs)
+        {
+            foreach (CYNENORTextLine.TextLine t in objs.OfType<CYNENORTextLine.TextLine>())
+            {
+                t.showtxt.Visible = false;
+            }
         }
 
         public void New_AddExceptionObject(DrawObject o)
@@ -309,12 +336,13 @@ namespace ScenseBase
         }
 
         /// <summary>
-        /// Leaves the current operation: no selection, grab points or element bar, and the
-        /// default tool.
+        /// Leaves the current operation: no selection, grab points, element bar or temporary
+        /// objects, and the default tool.
         /// </summary>
         public void finshEnd()
         {
             cancelSelect();
+            ResetTempObject();
             m_grandpoints = null;
             setcuroperate("Operator");
         }
@@ -343,6 +371,8 @@ namespace ScenseBase
             m_elebar.Location = new Point(Math.Max(0, Math.Min(sp.X, m_drawpanel.Width - m_elebar.Width)), Math.Max(0, Math.Min(sp.Y - m_elebar.Height, m_drawpanel.Height - m_elebar.Height)));
             m_elebar.Visible = true;
             m_elebar.BringToFront();
+            // The caller fills the values after this call, so the grid reads them again once it returns.
+            m_elebar.BeginInvoke((Action)m_elegrid.Refresh);
         }
 
         #endregion
@@ -361,8 +391,15 @@ namespace ScenseBase
             return op;
         }
 
+        /// <summary>
+        /// Makes the named operate current; naming the current one changes nothing.
+        /// </summary>
         public void setcuroperate(string name)
         {
+            if (m_curoperate != null && m_curoperate == getOperateror(name))
+            {
+                return;
+            }
             if (m_curoperate != null)
             {
                 m_curoperate.OnFinshOp();
@@ -479,9 +516,9 @@ namespace ScenseBase
                     g.FillRectangle(Brushes.Orange, p.X - mark, p.Y - mark, 2 * mark, 2 * mark);
                 }
             }
-            if (m_angShow && m_angCenter != null && m_angFrom != null && m_angTo != null)
+            if (isAngleShown())
             {
-                float deg = CalTool.Get2LineAngle(m_angCenter, m_angFrom, m_angCenter, m_angTo) * 180f / (float)Math.PI;
+                float deg = getShownAngle();
                 Point sp = ModelToScreen(m_angCenter);
                 GraphicsState state = g.Save();
                 g.ResetTransform();
@@ -490,14 +527,18 @@ namespace ScenseBase
                     g.DrawString(Math.Round(deg).ToString() + "°", f, Brushes.Blue, sp.X + 6, sp.Y + 6);
                 }
                 g.Restore(state);
-                if (New_ShowAng_IsShowTxt && !New_ShowAng_TxtBox.Visible)
-                {
-                    New_ShowAng_TxtBox.Text = Math.Round(deg).ToString();
-                    New_ShowAng_TxtBox.SelectAll();
-                }
                 New_ShowAng_TxtBox.Location = new Point(sp.X + 6, sp.Y + 24);
             }
-            New_ShowAng_TxtBox.Visible = New_ShowAng_IsShowTxt;
+        }
+
+        private bool isAngleShown()
+        {
+            return m_angShow && m_angCenter != null && m_angFrom != null && m_angTo != null;
+        }
+
+        private float getShownAngle()
+        {
+            return CalTool.Get2LineAngle(m_angCenter, m_angFrom, m_angCenter, m_angTo) * 180f / (float)Math.PI;
         }
 
         /// <summary>
@@ -559,13 +600,17 @@ namespace ScenseBase
 
         private void m_drawpanel_MouseDown(object sender, MouseEventArgs e)
         {
+            // A press on the drawing gives it the keys again, as after a dialog.
+            m_drawpanel.Focus();
             PointH p = ScreenToModel(e.Location);
             if (e.Button == MouseButtons.Left)
             {
                 m_curoperate.mousedown(MOUSE_TYPE.MOUSE_LEFT_DOWN, (int)p.X, (int)p.Y);
             }
-            else if (e.Button == MouseButtons.Right)
+            else if (e.Button == MouseButtons.Right && hitObjects(GetCurHouseSelectObject().Where(d => d.ClassName == "wall").ToList(), p, 50, false) == null)
             {
+                // A right press on the selected wall is kept from the operate, so the wall stays in
+                // hand for the context menu; its release still goes on.
                 m_curoperate.mousedown(MOUSE_TYPE.MOUSE_RIGHT_DOWN, (int)p.X, (int)p.Y);
             }
         }
