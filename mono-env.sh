@@ -12,7 +12,10 @@ data = open(lib, "rb").read()
 # cmp $0x3ffff,%eax and cmp $0x3ffff,%rsi: the size checks, raised to 0x7fffffff
 for old, new in ((b"\x3d\xff\xff\x03\x00", b"\x3d\xff\xff\xff\x7f"), (b"\x48\x81\xfe\xff\xff\x03\x00", b"\x48\x81\xfe\xff\xff\xff\x7f")):
     data = data.replace(old, new)
-open(os.path.join(out, "libgdiplus.so.0"), "wb").write(data)
+# A new file renamed over the old one: a running copy of the program keeps the file it mapped.
+tmp = os.path.join(out, "libgdiplus.so.0.%d" % os.getpid())
+open(tmp, "wb").write(data)
+os.replace(tmp, os.path.join(out, "libgdiplus.so.0"))
 config = open("/etc/mono/config").read().replace('target="libgdiplus.so.0"', 'target="%s/libgdiplus.so.0"' % out)
 open(os.path.join(out, "config"), "w").write(config)
 PY

@@ -14,7 +14,7 @@ namespace ElteRel
 {
     /// <summary>
     /// The main window: the drawing panel with its scene, the overview, the menus that hand the
-    /// wall tool its commands, plan files, image export and the total room area.
+    /// wall tool its commands, plan files, image export, and the total room area and the built area.
     /// </summary>
     public class MainForm : Form
     {
@@ -108,7 +108,9 @@ namespace ElteRel
         private void UpdateAreal()
         {
             m_wallOperate.New_ReCallAreals();
-            m_arealabel.Text = "总面积: " + m_scene.m_Areal.ToString("0.00") + " m²";
+            float usable = 0;
+            float built = m_wallOperate.CalAreaSize(ref usable);
+            m_arealabel.Text = "总面积: " + m_scene.m_Areal.ToString("0.00") + " m²    建筑面积: " + built.ToString("0.00") + " m²";
         }
 
         /// <summary>

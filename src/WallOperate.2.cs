@@ -147,11 +147,12 @@ namespace ElteRel
 		}
 		/// <summary>
 		/// Commits the current wall at the typed length and angle. If its end falls on an existing
-		/// wall, the point or body selection handles it and nothing is added here.
+		/// wall, the point or body selection handles it and nothing is added here. With no chain
+		/// being drawn it does nothing.
 		/// </summary>
 		public void createwall(float length,float angle)
 		{				
-		    if(length <= 0)
+		    if(length <= 0 || m_CreateState != WALL_CREATE_STATE.WALL_CREATE_NEXT)
                 return;
 			curWallset(length,angle);
 			// 300 is the hit tolerance around the new end point.

@@ -440,6 +440,7 @@ namespace ElteRel
                         }
                     }
                     listwall.Add(m_CurWall);
+                    calShareWall(m_scene.YF_AddFirstPoint, listwall);
                     //连接墙础，处理
                     ReCalAll();
                     roomcheck(m_arraylist);

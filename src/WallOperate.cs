@@ -641,9 +641,11 @@ namespace ElteRel
                 }
                 if (m_CurWall != null)
                 {
-                    // No null check here, so a current wall with no text line throws.
-                    m_CurWall.m_textline.showtxt.Visible = false;
-                    m_CurWall.m_textline.m_IsAddTxtLine  = false;
+                    if (m_CurWall.m_textline != null)
+                    {
+                        m_CurWall.m_textline.showtxt.Visible = false;
+                        m_CurWall.m_textline.m_IsAddTxtLine  = false;
+                    }
                     m_CurWall = null;
                 }
                 m_CreateState = WALL_CREATE_STATE.WALL_CREATE_FINISH;

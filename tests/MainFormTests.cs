@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -81,6 +82,23 @@ namespace ElteRel.Tests
             string again = Path.Combine(m_dir, "again.xml");
             m_plan.Form.SavePlan(again);
             Assert.Equal(File.ReadAllText(path), File.ReadAllText(again));
+        }
+
+        [Fact]
+        public void SplitWallHalvesKeepTheirOwnIdsAndOpenings()
+        {
+            DrawRoom();
+            m_plan.Click(3000, 1000);
+            m_plan.Panel.Controls.OfType<ShowOption>().Single().Items.Cast<ToolStripItem>().Single(i => i.Text == "拆分").PerformClick();
+            m_plan.Click(4000, 1000);
+            m_plan.Panel.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "开口").PerformClick();
+            string path = Path.Combine(m_dir, "split.xml");
+            m_plan.Form.SavePlan(path);
+            Assert.True(m_plan.Form.OpenPlan(path));
+            List<Wall> walls = m_plan.House.getWallList(true);
+            Assert.Equal(5, walls.Select(w => w.getObjectID()).Distinct().Count());
+            DOOR door = m_plan.House.getObjList("door").Cast<DOOR>().Single();
+            Assert.Equal(3000, door.getWall().getStartpoint().X);
         }
 
         [Fact]

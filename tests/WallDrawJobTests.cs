@@ -123,6 +123,15 @@ namespace ElteRel.Tests
         }
 
         [Fact]
+        public void J6_EscapeBeforeTheFirstMoveDropsTheWall()
+        {
+            m_plan.Command("createOutWall");
+            m_plan.Click(1000, 1000);
+            m_plan.Panel.Press(Keys.Escape);
+            Assert.Empty(Walls);
+        }
+
+        [Fact]
         public void J7_DigitOpensLengthBoxAndEnterCommitsTypedLength()
         {
             m_plan.Command("createOutWall");
@@ -188,6 +197,38 @@ namespace ElteRel.Tests
             {
                 form.Dispose();
             }
+        }
+
+        [Fact]
+        public void J9_CreateWallFormDoesNothingWithNoChain()
+        {
+            m_plan.Command("fromcreatewall");
+            FormCreateWall form = ((WallOperate)m_plan.Scene.getOperateror("WallOperate")).m_fromCreateWall;
+            try
+            {
+                form.set(3000, 90);
+                form.Controls.OfType<Button>().Single(b => b.Text == "确定").PerformClick();
+                Assert.Empty(Walls);
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void TwoRoomsDrawnByClicksShowTheBuiltAreaOfTheirOutline()
+        {
+            m_plan.DrawRoom(1000, 1000, 7000, 1000, 7000, 6000, 1000, 6000);
+            m_plan.Command("createOutWall");
+            m_plan.Click(7000, 1000);
+            m_plan.Click(11000, 1000);
+            m_plan.Click(11000, 6000);
+            m_plan.Click(7000, 6000);
+            Assert.Equal(2, m_plan.House.getRoomList().Count);
+            // The outer faces enclose 10240 × 5240 mm.
+            string status = m_plan.Form.Controls.OfType<StatusStrip>().Single().Items[0].Text;
+            Assert.Contains("建筑面积: 53.66 m²", status);
         }
     }
 }

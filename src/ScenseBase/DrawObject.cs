@@ -68,12 +68,11 @@ namespace ScenseBase
         }
 
         /// <summary>
-        /// The clone takes this object's id, name, class name, type and lock, and records this
-        /// object as the one it was made from.
+        /// The clone keeps its own id and takes this object's name, class name, type and lock, and
+        /// records this object as the one it was made from.
         /// </summary>
         public void CopyBase(DrawObject d)
         {
-            d.m_id = m_id;
             d.m_name = m_name;
             d.ClassName = ClassName;
             d.m_type = m_type;
