@@ -81,7 +81,11 @@ namespace ElteRel.Tests
             Assert.Same(WallAt(3000, 1000), top);
             Assert.Equal(240, m_plan.Scene.New_ClickMessage.Y_N_Kuan);
             Assert.Equal(4000, m_plan.Scene.New_ClickMessage.Y_N_Sheng, 1);
-            Assert.True(All(m_plan.Panel).OfType<PropertyGrid>().Single().Parent.Visible);
+            Control bar = All(m_plan.Panel).OfType<PropertyGrid>().Single().Parent;
+            Assert.True(bar.Visible);
+            // Next to the wall, not over it nor over the option bar, so both can still be clicked.
+            Assert.False(bar.Bounds.Contains(PlanFixture.Px(3000), PlanFixture.Px(1000)));
+            Assert.False(bar.Bounds.IntersectsWith(All(m_plan.Panel).OfType<ShowOption>().Single().Bounds));
         }
 
         [Fact]

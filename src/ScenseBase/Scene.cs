@@ -361,14 +361,37 @@ namespace ScenseBase
         }
 
         /// <summary>
-        /// Shows the element property bar with its lower left corner at p, so it does not cover
-        /// the clicked object, with that object's data.
+        /// Shows the element property bar, with the clicked object's data, beside the selected
+        /// objects (at p when none is): above them, else below, else right of them, else left, so
+        /// it does not cover the clicked object, and below the bars docked at the panel's top.
         /// </summary>
         public void New_ShowEleBar(PointH p)
         {
-            Point sp = ModelToScreen(p);
+            RectangleF box = GetCurHouseSelectObject().Select(d => d.getRect()).DefaultIfEmpty(new RectangleF(p, SizeF.Empty)).Aggregate(RectangleF.Union);
+            Point a = ModelToScreen(box.Location);
+            Point b = ModelToScreen(new PointF(box.Right, box.Bottom));
+            int top = m_drawpanel.Controls.Cast<Control>().Where(c => c.Dock == DockStyle.Top).Select(c => c.Bottom).DefaultIfEmpty(0).Max();
+            int w = m_elebar.Width;
+            int h = m_elebar.Height;
+            int x = Math.Max(0, Math.Min(a.X, m_drawpanel.Width - w));
+            int y = Math.Max(top, Math.Min(a.Y, m_drawpanel.Height - h));
+            if (a.Y - h >= top)
+            {
+                m_elebar.Location = new Point(x, a.Y - h);
+            }
+            else if (b.Y + h <= m_drawpanel.Height)
+            {
+                m_elebar.Location = new Point(x, b.Y);
+            }
+            else if (b.X + w <= m_drawpanel.Width)
+            {
+                m_elebar.Location = new Point(b.X, y);
+            }
+            else
+            {
+                m_elebar.Location = new Point(Math.Max(0, a.X - w), y);
+            }
             m_elegrid.SelectedObject = New_ClickMessage;
-            m_elebar.Location = new Point(Math.Max(0, Math.Min(sp.X, m_drawpanel.Width - m_elebar.Width)), Math.Max(0, Math.Min(sp.Y - m_elebar.Height, m_drawpanel.Height - m_elebar.Height)));
             m_elebar.Visible = true;
             m_elebar.BringToFront();
             // The caller fills the values after this call, so the grid reads them again once it returns.
