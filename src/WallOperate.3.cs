@@ -206,6 +206,16 @@ namespace ElteRel
                             MessageBox.Show("绘制墙体发生异常,已结束绘制");
                         }
                     }
+                    else if ((m_CreateState == WALL_CREATE_STATE.Wall_Create_AloneWall_First || m_CreateState == WALL_CREATE_STATE.Wall_Create_AloneWall_Next)
+                        && m_scene.YF_AddFirstPoint == null)
+                    {
+                        // As for a chain, a click with no snapped point ends drawing; the
+                        // redraw clears the dropped preview.
+                        m_CreateState = WALL_CREATE_STATE.WALL_CREATE_FINISH;
+                        FinishCreate();
+                        redraw();
+                        return;
+                    }
                     else if (m_CreateState == WALL_CREATE_STATE.Wall_Create_AloneWall_First)
                     {
                         m_CurWall = NewWall();

@@ -96,6 +96,21 @@ namespace ElteRel.Tests
         }
 
         [Fact]
+        public void J5_StandaloneClickWithNoSnappedPointEndsDrawing()
+        {
+            m_plan.Command("createGuWall");
+            m_plan.Click(1000, 1000);
+            m_plan.Click(4000, 1000);
+            m_plan.Panel.Down(PlanFixture.Px(4000), PlanFixture.Px(1000));
+            m_plan.Command("createGuWall");
+            m_plan.Click(1000, 3000);
+            m_plan.Panel.MoveTo(PlanFixture.Px(4000), PlanFixture.Px(3000));
+            m_plan.Panel.Press(Keys.Escape);
+            m_plan.Panel.Down(PlanFixture.Px(4000), PlanFixture.Px(3000));
+            Assert.Single(Walls);
+        }
+
+        [Fact]
         public void J6_RightClickEndsChainKeepsWallsAndRearms()
         {
             m_plan.Command("createOutWall");
