@@ -55,15 +55,27 @@ namespace ElteRel
         }
 
         /// <summary>
-        /// The finalizer takes the ground out of the house when the room is collected; it runs on
-        /// the finalizer thread at an unpredictable time.
+        /// The finalizer takes the ground out of the house when the room is collected. It runs on
+        /// the finalizer thread, so the removal is handed to the drawing panel's thread, which owns
+        /// the house lists; once the panel is gone nothing is removed.
         /// </summary>
         ~Room()
         {
             if (m_Ground != null)
             {
-                if (m_House != null)
-                    m_House.delObject(m_Ground);
+                if (m_House != null && m_scene.m_drawpanel.IsHandleCreated)
+                {
+                    Ground ground = m_Ground;
+                    House house = m_House;
+                    try
+                    {
+                        m_scene.m_drawpanel.BeginInvoke((Action)(() => house.delObject(ground)));
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        // The panel's handle went away since the check above.
+                    }
+                }
             }
         }
 
@@ -213,22 +225,20 @@ namespace ElteRel
             {
                 Wall OptWall = m_walls[0];
                 Wall tempwall = null;
+                List<Wall> walls_useed = new List<Wall>() { OptWall };
                 AddPoint(OptWall.getStartpoint());
                 PointH findPoint = OptWall.getEndpoint();
                 while (OptWall != null)
                 {
                     PointH NextPoint = null;
-                    // This overload skips walls already in m_walls, and each found wall is
-                    // appended to m_walls, so the walk walks only walls outside the room and adds
-                    // them to it.
-                    tempwall = FindNextWall(findPoint, OptWall, m_walls, ref NextPoint);
+                    // The walk goes round this room's own walls, each wall once.
+                    tempwall = FindNextWall(findPoint, OptWall, m_walls, ref NextPoint, walls_useed);
 
                     if (tempwall == null)
                     {
                         break;
                     }
                     findPoint = NextPoint;
-                    m_walls.Add(tempwall);
                     AddPoint(OptWall.getEndpoint());
                     AddPoint(NextPoint);
 
@@ -250,6 +260,7 @@ namespace ElteRel
             GraphicsPath n_gpath = Helper_DrawGraph.N_GetClosePath(points);
 
             m_GroundInPoint = this.New_CalRoomInPts(n_gpath);
+            n_gpath.Dispose();
 
             return m_GroundInPoint;
         }
@@ -882,6 +893,7 @@ namespace ElteRel
                     }
                 }
             }
+            RoomRect.Dispose();
         }
 
         public void YYF_SetWalls( List<Wall> listwall, Ground ground)
@@ -1148,6 +1160,8 @@ namespace ElteRel
 				next = nextpt;
                 Add_areapts(areapts, getinregionPt(tempwall, next, ren, false),regionpts,next);
 			}
+            ren.Dispose();
+            path.Dispose();
 
             //去掉与前后两点共线的点
             List<PointH> removePts = new List<PointH>();
@@ -1395,6 +1409,7 @@ namespace ElteRel
                 next = nextpt;
                 Add_areapts(m_GroundInPoint, getinregionPt(tempwall, next, ren, false), m_GroundCenterPoint, next);
             }
+            ren.Dispose();
             return m_GroundInPoint;
         }
 

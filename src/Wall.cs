@@ -498,6 +498,8 @@ namespace ElteRel
                             hitinfo.m_hitobject = this;
                             hitinfo.m_hitpoint = p;
                         }
+                        tt.Dispose();
+                        g.Dispose();
                     }
                     catch (Exception)
                     {
@@ -1054,7 +1056,7 @@ namespace ElteRel
 
             XmlElement ele3 = (XmlElement)outdoc.CreateNode(XmlNodeType.Element, "skirtboard", "");
             item3.AppendChild(ele3);
-            ele3.SetAttribute("isExist", this.m_RightSide ? "1" : "0");
+            ele3.SetAttribute("isExist", this.m_LeftSide ? "1" : "0");
             SetData3DXMLAttrValue(this.data3D_skb, "item_3", ele3);
             if (this.skb_isExist.Keys.Contains("item_3"))
             {
@@ -1062,7 +1064,7 @@ namespace ElteRel
             }
             else
             {
-                ele3.SetAttribute("isExist", this.m_RightSide ? "1" : "0");
+                ele3.SetAttribute("isExist", this.m_LeftSide ? "1" : "0");
             }
 
             Set_DicTioryValue_XMLAttrValue(this.skb_Height, "item_3", ele3, "height", m_scene.m_SkbHeight.ToString());
@@ -1286,6 +1288,8 @@ namespace ElteRel
                 float num = Convert.ToSingle(f * 2f);
                 if (f <= 0f || num <= 0f)
                 {
+                    p.Dispose();
+                    item.Dispose();
                     return;
                 }
                 float left = Convert.ToSingle(this.N_ArcPoint.N_RCenterPT.X - f);
@@ -1318,7 +1322,8 @@ namespace ElteRel
 
                 smallgrap.DrawLines(p, ps.ToArray());
             }
-
+            p.Dispose();
+            item.Dispose();
         }
 
         /// <summary>
@@ -1423,6 +1428,7 @@ namespace ElteRel
                 bp.SetLineCap(System.Drawing.Drawing2D.LineCap.Round, System.Drawing.Drawing2D.LineCap.Round,
                                                             System.Drawing.Drawing2D.DashCap.Round);
                 g.DrawArc(bp, left, top, size, size, N_ArcPoint.N_StartAng, N_ArcPoint.N_EndAng);
+                bp.Dispose();
             }
             else
             {
@@ -1443,6 +1449,8 @@ namespace ElteRel
                 }
                 g.DrawLines(borederPen, ps.ToArray());
             }
+            fillBrush.Dispose();
+            borederPen.Dispose();
             return g;
         }
 
@@ -1564,7 +1572,7 @@ namespace ElteRel
         /// Enter on the face-1 label changes the length of the last clicked straight wall. The
         /// difference between the typed value and face 1's length is turned into a shift along this
         /// wall's direction. The clicked wall is moved by that shift from its centre and its labels
-        /// are redrawn. Non-numeric text throws from Convert.ToSingle.
+        /// are redrawn. Non-numeric text is refused with a message.
         /// </summary>
         private void showtxt_Xia_KeyUp(object sender, KeyEventArgs e)
         {
@@ -1574,7 +1582,12 @@ namespace ElteRel
                 {
                     m_scene.YYF_AddShowGrandPoints(null);
                     TextBox t = (TextBox)sender;
-                    float str = Convert.ToSingle(t.Text);
+                    float str;
+                    if (!float.TryParse(t.Text, out str))
+                    {
+                        MessageBox.Show("输入数值异常,请重新输入");
+                        return;
+                    }
                     double forlength1 = ScenseBase.CalTool.GetLineLength(this.m_start1, this.m_end1);
                     float subLenght1 = (float)(str - forlength1);
 
@@ -1615,7 +1628,12 @@ namespace ElteRel
                 {
                     m_scene.YYF_AddShowGrandPoints(null);
                     TextBox t = (TextBox)sender;
-                    float str = Convert.ToSingle(t.Text);
+                    float str;
+                    if (!float.TryParse(t.Text, out str))
+                    {
+                        MessageBox.Show("输入数值异常,请重新输入");
+                        return;
+                    }
                     double forlength1 = ScenseBase.CalTool.GetLineLength(this.m_start2, this.m_end2);
                     float subLenght1 = (float)(str - forlength1);
 
@@ -4700,6 +4718,10 @@ namespace ElteRel
                 Pen pen = new Pen(linecolor, lienwidth);
                 m_g.DrawLine(pen, m_start1, newp);
                 m_g.DrawLine(pen, m_start2, newp);
+                pen.Dispose();
+                b.Dispose();
+                r.Dispose();
+                p.Dispose();
             }
             //计算终点 
             PointH newp1 = new PointH();
@@ -4807,6 +4829,10 @@ namespace ElteRel
                 Pen pen = new Pen(linecolor, lienwidth);
                 m_g.DrawLine(pen, m_end1, newp1);
                 m_g.DrawLine(pen, m_end2, newp1);
+                pen.Dispose();
+                b.Dispose();
+                r.Dispose();
+                p.Dispose();
             }
         }
 
@@ -4936,7 +4962,12 @@ namespace ElteRel
                     {
 
                         TextBox t = (TextBox)sender;
-                        float str = Convert.ToSingle(t.Text);
+                        float str;
+                        if (!float.TryParse(t.Text, out str))
+                        {
+                            MessageBox.Show("输入数值异常,请重新输入");
+                            return;
+                        }
 
                         if (str < 300)
                         {
@@ -4954,7 +4985,12 @@ namespace ElteRel
                         {
                             m_scene.YYF_AddShowGrandPoints(null);
                             TextBox t = (TextBox)sender;
-                            float str = Convert.ToSingle(t.Text);
+                            float str;
+                            if (!float.TryParse(t.Text, out str))
+                            {
+                                MessageBox.Show("输入数值异常,请重新输入");
+                                return;
+                            }
                             double forlength1 = ScenseBase.CalTool.GetLineLength(this.getStartpoint(), this.getEndpoint());
                             float subLenght1 = (float)(str - forlength1);
 
@@ -4981,8 +5017,7 @@ namespace ElteRel
                 {
                     TextBox t_txt = (TextBox)sender;
                     float line_width = 0;
-                    // TryParse is used here, so bad text shows a message instead of throwing. The
-                    // length branch above uses Convert.ToSingle, which throws on bad text.
+                    // Bad text shows a message instead of throwing, as in the length branch above.
                     bool is_create = float.TryParse(t_txt.Text, out line_width);
                     if (is_create)
                     {

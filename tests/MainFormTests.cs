@@ -38,8 +38,8 @@ namespace ElteRel.Tests
         }
 
         /// <summary>
-        /// A plan with a door on the top wall (made with 开口) and a window beside it, written
-        /// into the file the way a saved window is: its object and its id on the wall.
+        /// A plan with a door on the top wall (made with 开口), and a window and a balcony beside
+        /// it, written into the file the way saved ones are: the object and its id on the wall.
         /// </summary>
         private string SavePlanWithDoorAndWindow()
         {
@@ -57,8 +57,13 @@ namespace ElteRel.Tests
             window.SetAttribute("kind", "普通推拉窗");
             window.SetAttribute("width", "1200");
             doc.DocumentElement.AppendChild(window);
-            XmlElement wall = (XmlElement)doc.SelectSingleNode("/plan/object[@id='" + door.GetAttribute("wallid") + "']/object2dSelf/balcony");
-            wall.SetAttribute("windowids", "900");
+            XmlElement balcony = (XmlElement)door.CloneNode(true);
+            balcony.SetAttribute("ClassName", "balcony");
+            balcony.SetAttribute("id", "901");
+            doc.DocumentElement.AppendChild(balcony);
+            XmlNodeList wall = doc.SelectNodes("/plan/object[@id='" + door.GetAttribute("wallid") + "']/object2dSelf/balcony");
+            ((XmlElement)wall[0]).SetAttribute("windowids", "900");
+            ((XmlElement)wall[1]).SetAttribute("balconyids", "901");
             doc.Save(path);
             return path;
         }

@@ -147,6 +147,26 @@ namespace ElteRel.Tests
         }
 
         [Fact]
+        public void J16_LengthBoxesRefuseTextThatIsNoNumber()
+        {
+            DrawRoom();
+            Wall top = Select(3000, 1000);
+            TextBox box = WallAt(5000, 2500).m_textline.showtxt;
+            box.Text = "abc";
+            m_plan.AnsweringOk(box.PressEnter);
+            // The face boxes shown when drawing along the inner side.
+            m_plan.Scene.m_WallDrawType = 1;
+            Select(3000, 1000);
+            foreach (TextBox face in VisibleBoxes().ToList())
+            {
+                face.Text = "";
+                m_plan.AnsweringOk(face.PressEnter);
+            }
+            Assert.Equal(1000, top.getStartpoint().Y, 1);
+            Assert.Equal(1000, top.getEndpoint().Y, 1);
+        }
+
+        [Fact]
         public void LengthBoxesGoWithTheSelection()
         {
             DrawRoom();

@@ -23,5 +23,15 @@ namespace ElteRel.Tests
             Assert.Equal(10.3776f, room.getground().areal, 3);
             Assert.Equal(10.3776f, m_plan.Scene.m_Areal, 3);
         }
+
+        [Fact]
+        public void RoomOutlineGoesRoundItsOwnWalls()
+        {
+            m_plan.DrawRoom(1000, 1000, 5000, 1000, 5000, 4000, 1000, 4000);
+            Room room = new Room(m_plan.Scene, "房间");
+            m_plan.House.getWallList(true).ForEach(room.AddWall);
+            Assert.Equal(4, room.YYF_GetRoomCenterPoint().Count);
+            Assert.Equal(4, room.getwalls().Count);
+        }
     }
 }
