@@ -470,7 +470,7 @@ namespace ElteRel
                 pt = cal.GetOrathPoint(m_mouseDownpos.Clone(), pt);
 							
 			}
-			if(pt.X != m_mouseDownpos.X && pt.Y != m_mouseDownpos.Y)
+			if(m_mouseDownpos != null && pt.X != m_mouseDownpos.X && pt.Y != m_mouseDownpos.Y)
 			{
 			}
 			return pt;

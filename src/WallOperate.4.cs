@@ -908,15 +908,15 @@ namespace ElteRel
                     return;
                 }
                 PointH tempPoint1 = new PointH();
-                addWall(m_CurWall);
-                m_arraylist.Add(m_CurWall); //将新墙添加到当前墙体容器中
                 // The drawn wall is extended to where it crosses the clicked wall. Parallel lines
-                // give no crossing, so drawing goes on.
+                // give no crossing, so drawing goes on and nothing is added yet.
                 bool flag = CalTool.Get2LineCrossPt(w.getStartpoint(), w.getEndpoint(), m_CurWall.getStartpoint(), m_CurWall.getEndpoint(), true, ref tempPoint1);
                 if (!flag) /// 如果用户正在绘制和当前选中墙体如果是平行的话，会返回false标志，在此直接返回，继续用户接着绘制，知道两面墙相接
                 {
                     return;
                 }
+                addWall(m_CurWall);
+                m_arraylist.Add(m_CurWall); //将新墙添加到当前墙体容器中
 
                 m_CurWall.setendPoint(tempPoint1);
                 if (m_lastwall != null)

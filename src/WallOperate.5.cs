@@ -228,7 +228,7 @@ namespace ElteRel
                     if (v1 <= v2)
                     {
                         // curtype here holds onewall2's end type, because it was reassigned above.
-                        // This also applies to the branch for onewall1.
+                        // The branch for onewall1 asks onewall1 for its own end type.
                         if (curtype == POINT_TYPE.POINT_START)
                         {
                             onewall2.setLeftSide(true);
@@ -240,7 +240,7 @@ namespace ElteRel
                     }
                     else
                     {
-                        if (curtype == POINT_TYPE.POINT_START)
+                        if (onewall1.PointType(center) == POINT_TYPE.POINT_START)
                         {
                             onewall1.setLeftSide(true);
                         }
@@ -360,11 +360,11 @@ namespace ElteRel
                     r = onewall2.N_ArcPoint_2.N_Radius;
                 }
                 float totalWR2 = onewall2.N_ArcPoint.N_Radius;
-                // This offset uses onewall1's width, not onewall2's.
+                // As for onewall1, the offset is half of the arc wall's own width.
                 if (r > totalWR2)
-                    r = totalWR2 + onewall1.wallwidth / 2;
+                    r = totalWR2 + onewall2.wallwidth / 2;
                 else
-                    r = totalWR2 - onewall1.wallwidth / 2;
+                    r = totalWR2 - onewall2.wallwidth / 2;
 
                 // If both walls are arcs, this result overwrites the one from the onewall1 block.
                 PointF newpt2 = getArcLinePt((PointF)pt_b, (PointF)pt_a, a1, b1, r);

@@ -261,9 +261,9 @@ namespace ElteRel
 
 
                           List<Wall> oldlist = new List<Wall>();
-                          // The walk starts at pointH, so it assumes the loop above found at least
-                          // one junction. If none was found, pointH is null here.
-                          PointH pt2 = pointH.Clone();
+                          // The walk starts at pointH. If the loop above found no junction, pointH is
+                          // null, the walk finds no wall and no room is made from lists2.
+                          PointH pt2 = pointH == null ? null : pointH.Clone();
                           Wall lastwall = null;
                           bool isover = false;
                           
@@ -302,7 +302,7 @@ namespace ElteRel
                                       lists2.Remove(o);
                                   }
                                   oldlist.Clear();
-                                  pointH = pt2.Clone();
+                                  pointH = pt2 == null ? null : pt2.Clone();
                                   isover = true;
                               }
 
@@ -670,13 +670,12 @@ namespace ElteRel
                       Room r = new Room(m_scene,"fangjian");
                       List<Room> rooms = r.getRoomsByWall(w22);
                       List<Wall> newwaalls = new List<Wall>();
-                      // The merge is done only when exactly one room owns the existing wall.
-                      // Otherwise the existing wall is still deleted, but the rooms keep it in
-                      // their lists.
-                      if (rooms.Count == 1)
+                      // Every room that owns the existing wall takes the drawn wall in its place,
+                      // since the existing wall is deleted below.
+                      foreach (Room room1 in rooms)
                       {
-
-                          foreach (Wall ww5 in rooms[0].getwalls())
+                          newwaalls.Clear();
+                          foreach (Wall ww5 in room1.getwalls())
                           {
                               Wall ww2 = ww5;
                               newwaalls.Add(ww2);//获取房间中所有的墙，并将分割墙移除
@@ -705,10 +704,10 @@ namespace ElteRel
                               w.ReCalDoorWindowBalcony();
                           }
                           newwaalls.Add(w);//将要加入房间的墙体是分割了的墙。
-                          rooms[0].getwalls().Clear();
+                          room1.getwalls().Clear();
                           // The wall list is cleared before the new set goes in, and the room
                           // keeps its existing floor object.
-                          rooms[0].SetWalls(newwaalls, rooms[0].getground());//房间加墙，地面加墙
+                          room1.SetWalls(newwaalls, room1.getground());//房间加墙，地面加墙
                       }
 
                   }
@@ -836,9 +835,9 @@ namespace ElteRel
                   foreach (List<Wall> objlist_in in objlist2)
                   {
                       List<Wall> lists2 = objlist_in;
-                      // An outline needs more than three walls to count here. Smaller lists are
+                      // An outline needs at least three walls to count here. Smaller lists are
                       // dropped.
-                      if (lists2.Count > 3)
+                      if (lists2.Count > 2)
                       {
                           Room m_createroom = new Room(m_scene, "房间");
                           m_createroom.SetWalls(lists2, null);
@@ -975,7 +974,7 @@ namespace ElteRel
                       foreach (List<Wall> objlist_in in objlist2)
                       {
                           List<Wall> lists2 = objlist_in;
-                          if (lists2.Count > 3)
+                          if (lists2.Count > 2)
                           {
                               Room m_createroom = new Room(m_scene, "房间");
                               m_createroom.SetWalls(lists2, null);

@@ -86,9 +86,8 @@ namespace ElteRel
                     foreach (List<Wall> un in lwall)
                     {
                         List<Wall> loopwallist = un;
-                        // Only loops of four or more walls become rooms here. A three-wall loop is
-                        // dropped in this branch, but elsewhere three walls are accepted.
-                        if (loopwallist.Count > 3)
+                        // Loops of three or more walls become rooms, as elsewhere.
+                        if (loopwallist.Count > 2)
                         {
                             Room room = new Room(m_scene, "房间");
                             room.SetWalls(loopwallist, null);//默认物业资料
@@ -329,8 +328,8 @@ namespace ElteRel
                     m_scene.getcurhouse().getRoomList().Remove(room);
                     m_scene.getcurhouse().delObject(room.getground());
                     List<Wall> loopwallist = un;
-                    // As in the split above, only loops of four or more walls become rooms.
-                    if (loopwallist.Count > 3)
+                    // As in the split above, loops of three or more walls become rooms.
+                    if (loopwallist.Count > 2)
                     {
                         Room newroom = new Room(m_scene, "房间");
                         newroom.SetWalls(loopwallist, null);//默认物业资料
@@ -386,14 +385,13 @@ namespace ElteRel
 
                 if (untuWall.getStartpoint() == startpt || untuWall.getEndpoint() == startpt)
                 {
-                    // These returns end the whole scan at this node, not only this wall. A wall
-                    // that reaches a visited point therefore stops the search of its remaining
-                    // siblings.
+                    // The null check ends the whole scan at this node. A wall that reaches a
+                    // visited point is only skipped, so its remaining siblings are still searched.
                     if (untuWall.GetOtherPoint(startpt) == null) return false;
                     // The visited list never grows below the start point, so only the start is
                     // blocked here. Cycles are instead prevented by taking each used wall out of
                     // lrestWalls.
-                    if (pts.Contains(untuWall.GetOtherPoint(startpt))) return false;//简单的说就是不包含已经存在的点
+                    if (pts.Contains(untuWall.GetOtherPoint(startpt))) continue;//简单的说就是不包含已经存在的点
                     if (untuWall.GetOtherPoint(startpt) == endpt)
                     {
                         // The chain is copied, so each result is independent of the shared list

@@ -69,7 +69,12 @@ namespace ElteRel
                 // move may update.
                 PointH startpoint_le = textlen.startPt.Clone();
                 PointH endpoint_le = textlen.endPt.Clone();
-                double d_1 = Convert.ToDouble(textlen.showtxt.Text);
+                double d_1;
+                if (!double.TryParse(textlen.showtxt.Text, out d_1))
+                {
+                    MessageBox.Show("输入数值异常,请重新输入");
+                    return;
+                }
                 double d_2 = CalTool.GetLineLength(endpoint_le, startpoint_le);
                 // Moves the end point along the start-to-end direction by the difference between
                 // typed and current length; e.g. current 3000, typed 3500 moves it 500 outward,

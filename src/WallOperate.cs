@@ -589,8 +589,8 @@ namespace ElteRel
                 }
                 else if (m_CreateState == WALL_CREATE_STATE.Wall_Create_AloneWall_Next )  // 独立墙体 第一点已经确定，第二点正在创建
                 {
-                    // A free-standing wall takes its end from the first point the user placed.
-                    m_CurWall.setendPoint(m_scene.YF_AddFirstPoint);
+                    // A free-standing wall takes its end from the typed length.
+                    m_CurWall.setendPoint(nextpn);
                     m_CurWall.Fill_Center_Wall();
                     addWall(m_CurWall);
                     m_CurWall.New_SetShowDim(false, false);

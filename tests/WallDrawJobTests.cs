@@ -215,6 +215,29 @@ namespace ElteRel.Tests
         }
 
         [Fact]
+        public void J9_CreateWallFormEndingOnParallelWallAddsNothingYet()
+        {
+            m_plan.Command("createOutWall");
+            m_plan.Click(3000, 1000);
+            m_plan.Click(7000, 1000);
+            m_plan.Click(7000, 1000, MouseButtons.Right);
+            m_plan.Command("createOutWall");
+            m_plan.Click(1000, 1000);
+            m_plan.Command("fromcreatewall");
+            FormCreateWall form = ((WallOperate)m_plan.Scene.getOperateror("WallOperate")).m_fromCreateWall;
+            try
+            {
+                form.set(3000, 0);
+                form.Controls.OfType<Button>().Single(b => b.Text == "确定").PerformClick();
+                Assert.Single(Walls);
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
         public void J9_CreateWallFormDoesNothingWithNoChain()
         {
             m_plan.Command("fromcreatewall");
@@ -244,6 +267,47 @@ namespace ElteRel.Tests
             // The outer faces enclose 10240 × 5240 mm.
             string status = m_plan.Form.Controls.OfType<StatusStrip>().Single().Items[0].Text;
             Assert.Contains("建筑面积: 53.66 m²", status);
+        }
+
+        [Fact]
+        public void ThickWallInLineWithThinnerOneMarksOnlyTheJoinedEnd()
+        {
+            m_plan.Command("createOutWall");
+            m_plan.Click(1000, 4000);
+            m_plan.Click(1000, 1000);
+            m_plan.Click(4000, 1000);
+            m_plan.Command("inwall");
+            m_plan.Click(7000, 1000);
+            m_plan.Click(7000, 1000, MouseButtons.Right);
+            m_plan.Command("recal");
+            Wall outer = Walls.Single(w => w.getStartpoint().Y == 1000 && w.getEndpoint().X == 4000);
+            Assert.True(outer.getRightSide());
+            Assert.False(outer.getLeftSide());
+        }
+
+        [Fact]
+        public void ClosingWallFindsRoomPastWallBackToStart()
+        {
+            m_plan.DrawRoom(1000, 7000, 4000, 1000, 7000, 7000);
+            m_plan.Command("createOutWall");
+            m_plan.Click(7000, 7000);
+            m_plan.Click(4000, 5000);
+            m_plan.Click(4000, 5000, MouseButtons.Right);
+            m_plan.Command("createOutWall");
+            m_plan.Click(1000, 7000);
+            m_plan.Click(4000, 5000);
+            // The triangle splits into S-A-M-E and S-E-M.
+            Assert.Equal(2, m_plan.House.getRoomList().Count);
+        }
+
+        [Fact]
+        public void DiagonalWallSplitsRoomIntoTwoTriangles()
+        {
+            m_plan.DrawRoom(1000, 1000, 5000, 1000, 5000, 4000, 1000, 4000);
+            m_plan.Command("createOutWall");
+            m_plan.Click(1000, 1000);
+            m_plan.Click(5000, 4000);
+            Assert.Equal(2, m_plan.House.getRoomList().Count);
         }
     }
 }

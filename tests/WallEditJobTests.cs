@@ -180,6 +180,38 @@ namespace ElteRel.Tests
         }
 
         [Fact]
+        public void J15_ArcFacesLieHalfItsWidthFromTheCentreArc()
+        {
+            DrawRoom();
+            Wall top = Select(3000, 1000);
+            m_plan.Scene.New_ClickMessage.Y_N_Kuan = 360;
+            m_plan.Scene.New_ClickMessage.N_WallType = "WallType_Arc";
+            All(m_plan.Panel).OfType<Button>().Single(b => b.Text == "确定").PerformClick();
+            PointH c = new PointH(top.N_ArcPoint.N_RCenterPT.X, top.N_ArcPoint.N_RCenterPT.Y);
+            foreach (PointH p in new[] { top.getstart1point(), top.getstart2point(), top.getend1point(), top.getend2point() })
+            {
+                Assert.Equal(180, Math.Abs(CalTool.GetLineLength(p, c) - top.N_ArcPoint.N_Radius), 0);
+            }
+        }
+
+        [Fact]
+        public void J17_DistanceBoxRefusesTextThatIsNoNumber()
+        {
+            DrawRoom();
+            m_plan.Command("createGuWall");
+            m_plan.Click(2000, 2500);
+            m_plan.Click(4000, 2500);
+            m_plan.Click(4000, 2500, MouseButtons.Right);
+            m_plan.Click(7000, 7000, MouseButtons.Right);
+            Wall alone = Select(3000, 2500);
+            TextBox box = ((WallOperate)m_plan.Scene.getOperateror("WallOperate")).textlen_1.showtxt;
+            box.Text = "abc";
+            m_plan.AnsweringOk(box.PressEnter);
+            Assert.Equal(2000, alone.getStartpoint().X, 1);
+            Assert.Equal(2500, alone.getStartpoint().Y, 1);
+        }
+
+        [Fact]
         public void J18_ArrowKeyNudgesSelectedWall()
         {
             DrawRoom();
