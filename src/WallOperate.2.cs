@@ -306,6 +306,7 @@ namespace ElteRel
 			m_g = m_scene.getWinGraphics();
 			Pen p = new Pen(Brushes.Red,2);
 			m_g.DrawRectangle(p,center.X - 100,center.Y - 100,200,200);
+			p.Dispose();
 			m_g.Dispose();
 		}
 		/// <summary>
@@ -760,6 +761,8 @@ namespace ElteRel
                         // matches is reported.
                         temp = info;
                     }
+                    tmp2.Dispose();
+                    gp.Dispose();
                 }
             }
             return temp;

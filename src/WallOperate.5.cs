@@ -817,7 +817,8 @@ namespace ElteRel
                     }
                 }
             }
-
+            region.Dispose();
+            gp.Dispose();
         }
         //移动墙体
         public void wallmove(PointH startPt, PointH endPt, PointH newstartPt, PointH newendPt)

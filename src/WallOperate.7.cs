@@ -823,6 +823,8 @@ namespace ElteRel
                       break;
                   }
               }
+              re.Dispose();
+              gp.Dispose();
               if (!isset)
                   continue;
               {
@@ -907,6 +909,8 @@ namespace ElteRel
                       break;
 
               }
+              re.Dispose();
+              gp.Dispose();
               if (isset)
               {
                   break;
@@ -958,6 +962,8 @@ namespace ElteRel
                       break;
                   }
               }
+              re.Dispose();
+              gp.Dispose();
               if (!isset)
                   continue;
                   {
@@ -1037,6 +1043,8 @@ namespace ElteRel
                       break;
                   
               }
+              re.Dispose();
+              gp.Dispose();
               if (isset)
               {
                   break;

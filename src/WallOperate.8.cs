@@ -60,6 +60,8 @@ namespace ElteRel
                     }
                 }
 
+                region.Dispose();
+                grp.Dispose();
                 // A single wall midpoint outside the region keeps this room intact, and the next
                 // room is tested.
                 if (!isAll) continue;
@@ -175,6 +177,8 @@ namespace ElteRel
 
                         if (!isAll) break;
                     }
+                    region.Dispose();
+                    grp.Dispose();
                     if (!isAll)
                     {
                         m_scene.getcurhouse().getRoomList().Remove(room);

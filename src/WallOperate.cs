@@ -929,6 +929,10 @@ namespace ElteRel
             {
                 vaild2 = !r2.IsVisible(w1.getStartpoint()) && !r2.IsVisible(w1.getstart2point()) && !r2.IsVisible(w1.getstart1point());
             }
+            r1.Dispose();
+            mypath.Dispose();
+            r2.Dispose();
+            mypath1.Dispose();
             bool vaild3 = true;
             // A zero distance means both walls run to the same far point, which is a full overlap.
             double t = CalTool.GetLineLength(w1.GetOtherPoint(crossPt, true), w2.GetOtherPoint(crossPt, true));//检测两点是否重合
