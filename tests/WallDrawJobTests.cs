@@ -24,6 +24,17 @@ namespace ElteRel.Tests
             get { return m_plan.House.getWallList(true).ToArray(); }
         }
 
+        // Opens 按长度角度画墙, fills length and angle and presses 确定.
+        private void SubmitCreateWallForm(float length, float degrees)
+        {
+            m_plan.Command("fromcreatewall");
+            using (FormCreateWall form = ((WallOperate)m_plan.Scene.getOperateror("WallOperate")).m_fromCreateWall)
+            {
+                form.set(length, degrees);
+                form.Controls.OfType<Button>().Single(b => b.Text == "确定").PerformClick();
+            }
+        }
+
         private static void AssertAt(float x, float y, PointH p)
         {
             Assert.Equal(x, p.X, 0);
@@ -223,35 +234,15 @@ namespace ElteRel.Tests
             m_plan.Click(7000, 1000, MouseButtons.Right);
             m_plan.Command("createOutWall");
             m_plan.Click(1000, 1000);
-            m_plan.Command("fromcreatewall");
-            FormCreateWall form = ((WallOperate)m_plan.Scene.getOperateror("WallOperate")).m_fromCreateWall;
-            try
-            {
-                form.set(3000, 0);
-                form.Controls.OfType<Button>().Single(b => b.Text == "确定").PerformClick();
-                Assert.Single(Walls);
-            }
-            finally
-            {
-                form.Dispose();
-            }
+            SubmitCreateWallForm(3000, 0);
+            Assert.Single(Walls);
         }
 
         [Fact]
         public void J9_CreateWallFormDoesNothingWithNoChain()
         {
-            m_plan.Command("fromcreatewall");
-            FormCreateWall form = ((WallOperate)m_plan.Scene.getOperateror("WallOperate")).m_fromCreateWall;
-            try
-            {
-                form.set(3000, 90);
-                form.Controls.OfType<Button>().Single(b => b.Text == "确定").PerformClick();
-                Assert.Empty(Walls);
-            }
-            finally
-            {
-                form.Dispose();
-            }
+            SubmitCreateWallForm(3000, 90);
+            Assert.Empty(Walls);
         }
 
         [Fact]
