@@ -7,8 +7,8 @@ using Xunit;
 namespace ElteRel.Tests
 {
     /// <summary>
-    /// The drawing jobs J2 and J4-J9 of JOBS.md, and the rules they rest on, driven by mouse and
-    /// key events on the panel.
+    /// The drawing jobs (walls, typed rooms, standalone walls, typed lengths and angles, the
+    /// create-wall form) and the rules they rest on, driven by mouse and key events on the panel.
     /// </summary>
     public class WallDrawJobTests : System.IDisposable
     {
@@ -72,7 +72,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J2_InnerWallsAreThinAndStyleSwitchesWhileDrawing()
+        public void InnerWallsAreThinAndStyleSwitchesWhileDrawing()
         {
             m_plan.Command("createInWall");
             m_plan.Click(1000, 1000);
@@ -87,7 +87,7 @@ namespace ElteRel.Tests
         [Theory]
         [InlineData("矩形房间", 3000, 4000, 0, 0, 4, 10.3776)]     // 3760 × 2760 inside
         [InlineData("L形房间", 4000, 2000, 4000, 2000, 6, 10.1376)] // 3760 × 1760 + 1760 × 2000
-        public void J4_TypedRoomIsPlacedWhereClicked(string type, float a, float b, float c, float d, int walls, double areal)
+        public void TypedRoomIsPlacedWhereClicked(string type, float a, float b, float c, float d, int walls, double areal)
         {
             m_plan.Form.CreateRoom(type, a, b, c, d);
             m_plan.Click(6000, 5000);
@@ -97,7 +97,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J5_StandaloneWallMakesNoRoom()
+        public void StandaloneWallMakesNoRoom()
         {
             m_plan.Command("createGuWall");
             m_plan.Click(1000, 1000);
@@ -107,7 +107,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J5_StandaloneClickWithNoSnappedPointEndsDrawing()
+        public void StandaloneClickWithNoSnappedPointEndsDrawing()
         {
             m_plan.Command("createGuWall");
             m_plan.Click(1000, 1000);
@@ -122,7 +122,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J6_RightClickEndsChainKeepsWallsAndRearms()
+        public void RightClickEndsChainKeepsWallsAndRearms()
         {
             m_plan.Command("createOutWall");
             m_plan.Click(1000, 1000);
@@ -137,7 +137,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J6_EscapeDropsTheWallBeingDrawn()
+        public void EscapeDropsTheWallBeingDrawn()
         {
             m_plan.Command("createOutWall");
             m_plan.Click(1000, 1000);
@@ -149,7 +149,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J6_EscapeBeforeTheFirstMoveDropsTheWall()
+        public void EscapeBeforeTheFirstMoveDropsTheWall()
         {
             m_plan.Command("createOutWall");
             m_plan.Click(1000, 1000);
@@ -158,7 +158,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J7_DigitOpensLengthBoxAndEnterCommitsTypedLength()
+        public void DigitOpensLengthBoxAndEnterCommitsTypedLength()
         {
             m_plan.Command("createOutWall");
             m_plan.Click(1000, 1000);
@@ -172,7 +172,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J7_PanelTakesTheKeysBackAfterTypedLength()
+        public void PanelTakesTheKeysBackAfterTypedLength()
         {
             m_plan.Command("createOutWall");
             m_plan.Click(1000, 1000);
@@ -188,7 +188,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J8_TypedAngleTurnsNextWallFromPreviousKeepingLength()
+        public void TypedAngleTurnsNextWallFromPreviousKeepingLength()
         {
             m_plan.Command("createOutWall");
             m_plan.Click(1000, 5000);
@@ -205,7 +205,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J9_CreateWallFormAddsWallOfTypedLengthAndAngle()
+        public void CreateWallFormAddsWallOfTypedLengthAndAngle()
         {
             m_plan.Command("createOutWall");
             m_plan.Click(1000, 5000);
@@ -226,7 +226,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J9_CreateWallFormEndingOnParallelWallAddsNothingYet()
+        public void CreateWallFormEndingOnParallelWallAddsNothingYet()
         {
             m_plan.Command("createOutWall");
             m_plan.Click(3000, 1000);
@@ -239,7 +239,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J9_CreateWallFormDoesNothingWithNoChain()
+        public void CreateWallFormDoesNothingWithNoChain()
         {
             SubmitCreateWallForm(3000, 90);
             Assert.Empty(Walls);

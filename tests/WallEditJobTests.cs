@@ -10,7 +10,7 @@ using Xunit;
 namespace ElteRel.Tests
 {
     /// <summary>
-    /// The editing jobs of JOBS.md (J10-J29) driven as the program drives them: mouse and key
+    /// The editing jobs driven as the program drives them: mouse and key
     /// events on the panel, the context menu, the option bar and the element bar WallOperate and
     /// the Scene put on it.
     /// </summary>
@@ -74,7 +74,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J10_ClickOnWallBodySelectsItAndFillsElementBar()
+        public void ClickOnWallBodySelectsItAndFillsElementBar()
         {
             DrawRoom();
             Wall top = Select(3000, 1000);
@@ -89,7 +89,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J11_ElementBarOkAppliesThickness()
+        public void ElementBarOkAppliesThickness()
         {
             DrawRoom();
             Wall top = Select(3000, 1000);
@@ -102,7 +102,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J13_BodyDragMovesWallAndItsOpening()
+        public void BodyDragMovesWallAndItsOpening()
         {
             DrawRoom();
             Wall top = Select(3000, 1000);
@@ -119,7 +119,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J14_DraggingFreeEndMovesThatEnd()
+        public void DraggingFreeEndMovesThatEnd()
         {
             m_plan.Command("createOutWall");
             m_plan.Click(1000, 1000);
@@ -134,7 +134,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J16_TypingNeighbourLengthMovesSelectedWall()
+        public void TypingNeighbourLengthMovesSelectedWall()
         {
             DrawRoom();
             Wall top = Select(3000, 1000);
@@ -147,7 +147,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J16_LengthBoxesRefuseTextThatIsNoNumber()
+        public void LengthBoxesRefuseTextThatIsNoNumber()
         {
             DrawRoom();
             Wall top = Select(3000, 1000);
@@ -180,7 +180,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J15_ArcFacesLieHalfItsWidthFromTheCentreArc()
+        public void ArcFacesLieHalfItsWidthFromTheCentreArc()
         {
             DrawRoom();
             Wall top = Select(3000, 1000);
@@ -195,7 +195,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J17_DistanceBoxRefusesTextThatIsNoNumber()
+        public void DistanceBoxRefusesTextThatIsNoNumber()
         {
             DrawRoom();
             m_plan.Command("createGuWall");
@@ -212,7 +212,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J18_ArrowKeyNudgesSelectedWall()
+        public void ArrowKeyNudgesSelectedWall()
         {
             DrawRoom();
             Wall top = Select(3000, 1000);
@@ -222,7 +222,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J19_DeleteConfirmedRemovesWallAndRoom()
+        public void DeleteConfirmedRemovesWallAndRoom()
         {
             DrawRoom();
             Wall top = Select(3000, 1000);
@@ -234,7 +234,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J20_BreakAddsHiddenThirdOpeningCutOnTheWall()
+        public void BreakAddsHiddenThirdOpeningCutOnTheWall()
         {
             DrawRoom();
             Wall top = Select(3000, 1000);
@@ -268,7 +268,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J21_BigBreakAddsVisibleOpeningSpanningClearLength()
+        public void BigBreakAddsVisibleOpeningSpanningClearLength()
         {
             DrawRoom();
             Wall top = Select(3000, 1000);
@@ -280,7 +280,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J22_SplitButtonSplitsSelectedWallAtMidpoint()
+        public void SplitButtonSplitsSelectedWallAtMidpoint()
         {
             DrawRoom();
             Select(3000, 1000);
@@ -294,7 +294,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J23_LockIsSavedWithTheWall()
+        public void LockIsSavedWithTheWall()
         {
             DrawRoom();
             Wall top = Select(3000, 1000);
@@ -317,7 +317,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J26_RecalDropsZeroLengthWall()
+        public void RecalDropsZeroLengthWall()
         {
             // New_ReCalAllData deletes while it walks getWallList(true), which must be a copy.
             DrawRoom();
@@ -330,7 +330,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J27_ReadOldFileBuildsWallsAndRoom()
+        public void ReadOldFileBuildsWallsAndRoom()
         {
             float[] xy = { 1000, 1000, 5000, 1000, 5000, 4000, 1000, 4000 };
             for (int i = 0; i < 8; i += 2)
@@ -351,7 +351,7 @@ namespace ElteRel.Tests
         }
 
         [Fact]
-        public void J29_CalSignMarksEndsJoinedToLowerWall()
+        public void CalSignMarksEndsJoinedToLowerWall()
         {
             DrawRoom();
             WallAt(1000, 2500).wallheight = 1000;
