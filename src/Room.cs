@@ -488,7 +488,7 @@ namespace ElteRel
 
                 if (w.getStartpoint() == pt)
                 {
-                    if (w.N_WallType == WallType.ARCWall)
+                    if (w.N_WallType == WallType.Wall_Arc)
                     {
                         arcPT = w.N_ArcPoint.Clone();
                     }
@@ -499,7 +499,7 @@ namespace ElteRel
 
                 if (w.getEndpoint() == pt)
                 {
-                    if (w.N_WallType == WallType.ARCWall)
+                    if (w.N_WallType == WallType.Wall_Arc)
                     {
                         arcPT = w.N_ArcPoint.Clone();
                     }
@@ -725,7 +725,7 @@ namespace ElteRel
             // The path order is start, arc middle, end, so an arc wall is drawn through its middle
             // point.
             AddPoint_IsArc(n_pathPoint, OptWall.getStartpoint());
-            if (OptWall.N_WallType == WallType.ARCWall)
+            if (OptWall.N_WallType == WallType.Wall_Arc)
             {
                 AddPoint_IsArc(n_pathPoint, OptWall.N_ArcPoint);
             }
@@ -1243,7 +1243,7 @@ namespace ElteRel
             
             if (start == item)
             {
-                if (!isfirstPT && wall.N_WallType == WallType.ARCWall)
+                if (!isfirstPT && wall.N_WallType == WallType.Wall_Arc)
                 {
                     Add_RoomInPT(m_GroundInPoint, ren, wall);
                 }
@@ -1251,7 +1251,7 @@ namespace ElteRel
             }
             else if (end == item)
             {
-                if (!isfirstPT && wall.N_WallType == WallType.ARCWall)
+                if (!isfirstPT && wall.N_WallType == WallType.Wall_Arc)
                 {
                     Add_RoomInPT(m_GroundInPoint, ren, wall);
                 }
@@ -1391,7 +1391,7 @@ namespace ElteRel
 
             PointH start = wall.getStartpoint();
             Add_areapts(m_GroundInPoint, getinregionPt(wall, start, ren, true), m_GroundCenterPoint, start);
-            if (wall.N_WallType == WallType.ARCWall && !m_GroundInPoint.Contains(wall.N_ArcPoint))
+            if (wall.N_WallType == WallType.Wall_Arc && !m_GroundInPoint.Contains(wall.N_ArcPoint))
             {
                 Add_RoomInPT(m_GroundInPoint, ren, wall);
             }
@@ -1419,7 +1419,7 @@ namespace ElteRel
         /// </summary>
         public void Add_RoomInPT(List<PointH> allPTs,Region regions,Wall optwall)
         {
-            if (optwall.N_WallType == WallType.ARCWall)
+            if (optwall.N_WallType == WallType.Wall_Arc)
             {
                 PointH Touse;
                 if (regions.IsVisible(optwall.N_ArcPoint_1))

@@ -255,7 +255,7 @@ namespace ElteRel
 
         [Obsolete("", true)]
         public bool N_IsNotAloneWall = true;
-        public WallType N_WallType = WallType.WallType_PT;
+        public WallType N_WallType = WallType.CYNENOR_WALLTYPE_GENERAL;
 
         private bool m_arrowflag = false;
 
@@ -391,13 +391,13 @@ namespace ElteRel
                 return hitinfo;
             }
 
-            if (WallType.WallType_Arc == this.N_WallType)
+            if (WallType.Wall_Arc == this.N_WallType)
             {
                 double dis = ScenseBase.CalTool.GetLineLength(p, N_ArcPoint);
                 if (dis <= w)
                 {
                     hitinfo.m_hitpoint = N_ArcPoint;
-                    hitinfo.m_hitstate = HIT_STATE.HIT_LINE;
+                    hitinfo.m_hitstate = HIT_STATE.HIT_POINT;
                     hitinfo.m_hitobject = this;
                 }
                 else
@@ -408,7 +408,7 @@ namespace ElteRel
                     {
                         if (tt.IsVisible(p))
                         {
-                            hitinfo.m_hitstate = HIT_STATE.HIT_PLANE;
+                            hitinfo.m_hitstate = HIT_STATE.HIT_BODY;
                             hitinfo.m_hitobject = this;
                             hitinfo.m_hitpoint = p;
                         }
@@ -439,13 +439,13 @@ namespace ElteRel
                     if (this.m_scene.m_WallDrawType == 0)
                     {
                         hitinfo.m_hitpoint = m_start;
-                        hitinfo.m_hitstate = HIT_STATE.HIT_LINE;
+                        hitinfo.m_hitstate = HIT_STATE.HIT_POINT;
                         hitinfo.m_hitobject = this;
                     }
                     else
                     {
                         hitinfo.m_hitpoint = VALLELIA_InStart;
-                        hitinfo.m_hitstate = HIT_STATE.HIT_LINE;
+                        hitinfo.m_hitstate = HIT_STATE.HIT_POINT;
                         hitinfo.m_hitobject = this;
                     }
                   
@@ -455,13 +455,13 @@ namespace ElteRel
                     if (this.m_scene.m_WallDrawType == 0)
                     {
                         hitinfo.m_hitpoint = m_end;
-                        hitinfo.m_hitstate = HIT_STATE.HIT_LINE;
+                        hitinfo.m_hitstate = HIT_STATE.HIT_POINT;
                         hitinfo.m_hitobject = this;
                     }
                     else
                     {
                         hitinfo.m_hitpoint = VALLELIA_InEnd;
-                        hitinfo.m_hitstate = HIT_STATE.HIT_LINE;
+                        hitinfo.m_hitstate = HIT_STATE.HIT_POINT;
                         hitinfo.m_hitobject = this;
                     }
                 }
@@ -494,7 +494,7 @@ namespace ElteRel
                         // lines are therefore also tested with pointOnline.
                         if (tt.IsVisible(p) || pointOnline(m_start1, m_end1, p) || pointOnline(m_start2, m_end2, p))
                         {
-                            hitinfo.m_hitstate = HIT_STATE.HIT_PLANE;
+                            hitinfo.m_hitstate = HIT_STATE.HIT_BODY;
                             hitinfo.m_hitobject = this;
                             hitinfo.m_hitpoint = p;
                         }
@@ -576,7 +576,7 @@ namespace ElteRel
         public override float getNearverticalPoint(PointH inpoint, ref PointH nearPoint)//取得点到墙的垂直点
         {
             float dis = 0f;
-            if (this.N_WallType == WallType.WallType_Arc)
+            if (this.N_WallType == WallType.Wall_Arc)
             {
                 dis = 10000f;
             }
@@ -626,7 +626,7 @@ namespace ElteRel
                     {
                         continue;
                     }
-                    if (dr.gettype() != Object_Type.DOOR)
+                    if (dr.gettype() != Object_Type.wall_door)
                     {
                         continue;
                     }
@@ -879,7 +879,7 @@ namespace ElteRel
             String _isalone = wl.GetAttribute("IsAlone");
             if (_isalone != null && (_isalone == "1"))//单墙
             {
-                this.N_WallType = WallType.WallType_CU;
+                this.N_WallType = WallType.CYNENOR_WALLTYPE_ALONEWALL;
             }
 
             String _flag = wl.GetAttribute("flag");
@@ -888,7 +888,7 @@ namespace ElteRel
                 String _arcPoint = wl.GetAttribute("arcPoint");
                 if (!string.IsNullOrWhiteSpace(_arcPoint))
                 {
-                    this.N_WallType = WallType.WallType_Arc;
+                    this.N_WallType = WallType.Wall_Arc;
                     PointH arcPT = PointTool.getPoint("arcPoint", wl, ',');
                     New_ReCal_Arc_Wall(arcPT);
                 }
@@ -927,11 +927,11 @@ namespace ElteRel
             wela.SetAttribute("fillcolor", RgbTool.getColor(this.m_wallcolor));
 
             //判断是否单墙
-            if (this.N_WallType == WallType.WallType_CU)
+            if (this.N_WallType == WallType.CYNENOR_WALLTYPE_ALONEWALL)
             {
                 wela.SetAttribute("IsAlone", "1");
             }
-            else if (N_WallType == WallType.WallType_Arc)
+            else if (N_WallType == WallType.Wall_Arc)
             {
                 wela.SetAttribute("flag", "1");
                 wela.SetAttribute("arcPoint", PointTool.getPoint(N_ArcPoint, ','));
@@ -1281,7 +1281,7 @@ namespace ElteRel
             Color cd = Color.FromArgb(102, 102, 102);
             Pen p = new Pen(co, 10);
             SolidBrush item = new SolidBrush(Color.FromArgb(102, 102, 102));
-            if (this.N_WallType == WallType.WallType_Arc)
+            if (this.N_WallType == WallType.Wall_Arc)
             {
 
                 float f = this.N_ArcPoint.N_Radius;
@@ -1399,7 +1399,7 @@ namespace ElteRel
             SolidBrush fillBrush = this.m_scene.draw_Color.GetWall_Fill_Color(this.isSelected(), this.m_scene.New_ShowInsertBackImg);
             // Standalone walls use their own fill: semi-transparent orange over an inserted
             // background image, light grey otherwise.
-            if (this.N_WallType == WallType.WallType_CU)
+            if (this.N_WallType == WallType.CYNENOR_WALLTYPE_ALONEWALL)
             {
                 if (m_scene.New_ShowInsertBackImg)
                 {
@@ -1410,7 +1410,7 @@ namespace ElteRel
                     fillBrush = new SolidBrush(Color.FromArgb(190, 190, 190));
                 }
             }
-            if (this.N_WallType == WallType.WallType_Arc)
+            if (this.N_WallType == WallType.Wall_Arc)
             {
 
                 Pen bp = new Pen(Color.FromArgb(102, 102, 102));
@@ -1524,7 +1524,7 @@ namespace ElteRel
 
             }
             this.New_SetShowDim(false, false);
-            if (this.N_WallType == WallType.WallType_PT || this.N_WallType == WallType.WallType_CU)
+            if (this.N_WallType == WallType.CYNENOR_WALLTYPE_GENERAL || this.N_WallType == WallType.CYNENOR_WALLTYPE_ALONEWALL)
             {
                 if (iscenter)
                 {
@@ -1540,7 +1540,7 @@ namespace ElteRel
                 m_textline.positionPt = new PointH(m_end1.X + (m_end1.X - this.m_end.X) * 2, m_end1.Y + (m_end1.Y - this.m_end.Y) * 2);
                 m_textline.DimSelect();
             }
-            if (this.N_WallType == WallType.WallType_Arc)
+            if (this.N_WallType == WallType.Wall_Arc)
             {
                 this.New_CalCenter();
                 m_textline.startPt = this.N_ArcPoint.Clone();
@@ -1578,7 +1578,7 @@ namespace ElteRel
         {
             if (e.KeyCode == Keys.Return)
             {
-                if (this.VALLELIAMouseClickWallOperate != null && this.VALLELIAMouseClickWall != null && this.VALLELIAMouseClickWall.N_WallType == WallType.WallType_PT)
+                if (this.VALLELIAMouseClickWallOperate != null && this.VALLELIAMouseClickWall != null && this.VALLELIAMouseClickWall.N_WallType == WallType.CYNENOR_WALLTYPE_GENERAL)
                 {
                     m_scene.YYF_AddShowGrandPoints(null);
                     TextBox t = (TextBox)sender;
@@ -1624,7 +1624,7 @@ namespace ElteRel
             if (e.KeyCode == Keys.Return)
             {
                 if (this.VALLELIAMouseClickWallOperate != null && this.VALLELIAMouseClickWall != null &&
-                    this.VALLELIAMouseClickWall.N_WallType == WallType.WallType_PT)
+                    this.VALLELIAMouseClickWall.N_WallType == WallType.CYNENOR_WALLTYPE_GENERAL)
                 {
                     m_scene.YYF_AddShowGrandPoints(null);
                     TextBox t = (TextBox)sender;
@@ -1662,7 +1662,7 @@ namespace ElteRel
         public void New_Set_Out_Norman_WallDim(bool isshow, bool showText)
         {
             this.New_TxtLine();
-            if (this.N_WallType == WallType.WallType_PT || this.N_WallType == WallType.WallType_CU)
+            if (this.N_WallType == WallType.CYNENOR_WALLTYPE_GENERAL || this.N_WallType == WallType.CYNENOR_WALLTYPE_ALONEWALL)
             {
                 PointF rotatePt = ScenseBase.CalTool.Cal_LineCenterPoint(m_start, m_end, 300);//计算旋转点
                 PointH centerPt = ScenseBase.CalTool.GetPointCenter(m_start, m_end);
@@ -1870,7 +1870,7 @@ namespace ElteRel
         /// </summary>
         public override RectangleF getRect()
         {
-            if (this.N_WallType == WallType.WallType_Arc)
+            if (this.N_WallType == WallType.Wall_Arc)
             {
                 float fAngleRadius = this.N_ArcPoint.N_Radius;
 
@@ -2047,7 +2047,7 @@ namespace ElteRel
         /// </summary>
         public void New_ReCal_Arc_Wall(PointH arcPT)
         {
-            if (this.N_WallType == WallType.WallType_Arc)
+            if (this.N_WallType == WallType.Wall_Arc)
             {
                 this.N_ArcPoint.X = arcPT.X;
                 this.N_ArcPoint.Y = arcPT.Y;
@@ -2065,7 +2065,7 @@ namespace ElteRel
         {
             this.m_walllength = (float)CalTool.GetLineLength(this.m_start, this.m_end);
 
-            if (this.N_WallType == WallType.WallType_Arc)
+            if (this.N_WallType == WallType.Wall_Arc)
             {
                 PointH centerPT = this.N_Center;
                 // This gives a second point on the chord's perpendicular bisector. The bisector
@@ -2666,7 +2666,7 @@ namespace ElteRel
             cal.SwapPoint(m_start1, m_end1);
             cal.SwapPoint(m_start2, m_end2);
             cal.mirror(center, N_ArcPoint, mirrortype);
-            if (this.N_WallType == WallType.WallType_Arc)
+            if (this.N_WallType == WallType.Wall_Arc)
             {
                 this.New_ReCal_Arc_Wall(this.N_ArcPoint);
             }
@@ -3194,7 +3194,7 @@ namespace ElteRel
         public PointH GetOtherPoint(PointH p, bool arc = true)
         {
             PointH same = null;
-            if (arc && N_WallType == WallType.WallType_Arc)
+            if (arc && N_WallType == WallType.Wall_Arc)
             {
                 if (this.m_start == p || this.m_end == p)
                 {
@@ -4958,7 +4958,7 @@ namespace ElteRel
             {
                 if (N_TextBoxIsUp == 1)
                 {
-                    if (this.N_WallType == WallType.WallType_Arc)
+                    if (this.N_WallType == WallType.Wall_Arc)
                     {
 
                         TextBox t = (TextBox)sender;
@@ -4981,7 +4981,7 @@ namespace ElteRel
                     }
                     else
                     {
-                        if (this.VALLELIAMouseClickWallOperate != null && this.VALLELIAMouseClickWall != null && this.VALLELIAMouseClickWall.N_WallType == WallType.WallType_PT)
+                        if (this.VALLELIAMouseClickWallOperate != null && this.VALLELIAMouseClickWall != null && this.VALLELIAMouseClickWall.N_WallType == WallType.CYNENOR_WALLTYPE_GENERAL)
                         {
                             m_scene.YYF_AddShowGrandPoints(null);
                             TextBox t = (TextBox)sender;
@@ -5027,7 +5027,7 @@ namespace ElteRel
                             MessageBox.Show("请确保输入数值>=" + minHinge + "或者<=200000");
                             return;
                         }
-                        if (this.N_WallType == WallType.WallType_CU)
+                        if (this.N_WallType == WallType.CYNENOR_WALLTYPE_ALONEWALL)
                         {
                             VALLELIAMouseClickWallOperate.N_TextAdd_AlongWall(line_width);
                         }
@@ -5055,7 +5055,7 @@ namespace ElteRel
         public List<PointH> VALLELIA_GetWallPoint_SidePT()
         {
             List<PointH> ps = new List<PointH>();
-            if (this.N_WallType == WallType.WallType_Arc)
+            if (this.N_WallType == WallType.Wall_Arc)
             {
                 ps.Add(this.N_ArcPoint.Clone());
             }

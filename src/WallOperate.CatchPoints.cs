@@ -159,11 +159,11 @@ namespace ElteRel
 			Hitinfo hinfo = m_scene.isHitWall(m_CurWall.getEndpoint(), 300,false);
 			if(hinfo!=null)
 			{
-				if(hinfo.m_hitstate == HIT_STATE.HIT_STATE_POINT)
+				if(hinfo.m_hitstate == HIT_STATE.HIT_POINT)
 				{
 					selectPoint(hinfo);
 				}
-				else if(hinfo.m_hitstate == HIT_STATE.HIT_STATE_BODY)
+				else if(hinfo.m_hitstate == HIT_STATE.HIT_BODY)
 				{
 					selectBody(hinfo);
 				}
@@ -289,7 +289,7 @@ namespace ElteRel
                 return temp;
             }
 			PointH closept = new PointH();
-			DrawObject dowptairr = m_scene.GetNearObject(temp,ref closept, 200, Object_Type.Wall);
+			DrawObject dowptairr = m_scene.GetNearObject(temp,ref closept, 200, Object_Type.WALL);
 			if(dowptairr != null)
 			{
                 Wall wall = (Wall)dowptairr;
@@ -667,7 +667,7 @@ namespace ElteRel
                     info = new Hitinfo();
                     info.m_hitobject = wall;
                     info.m_hitpoint = wall.getStartpoint();
-                    info.m_hitstate = HIT_STATE.HIT_STATE_POINT;
+                    info.m_hitstate = HIT_STATE.HIT_POINT;
                     info.m_hithouse = m_scene.getcurhouse();
                     if (temp == null)
                     {
@@ -687,7 +687,7 @@ namespace ElteRel
                     info = new Hitinfo();
                     info.m_hitobject = wall;
                     info.m_hitpoint = wall.getStartpoint();
-                    info.m_hitstate = HIT_STATE.HIT_STATE_POINT;
+                    info.m_hitstate = HIT_STATE.HIT_POINT;
                     info.m_hithouse = m_scene.getcurhouse();
                     if (temp == null)
                     {
@@ -705,7 +705,7 @@ namespace ElteRel
                     info = new Hitinfo();
                     info.m_hitobject = wall;
                     info.m_hitpoint = wall.getEndpoint();
-                    info.m_hitstate = HIT_STATE.HIT_STATE_POINT;
+                    info.m_hitstate = HIT_STATE.HIT_POINT;
                     info.m_hithouse = m_scene.getcurhouse();
                     if (temp == null)
                     {
@@ -723,7 +723,7 @@ namespace ElteRel
                     info = new Hitinfo();
                     info.m_hitobject = wall;
                     info.m_hitpoint = wall.getEndpoint();
-                    info.m_hitstate = HIT_STATE.HIT_STATE_POINT;
+                    info.m_hitstate = HIT_STATE.HIT_POINT;
                     info.m_hithouse = m_scene.getcurhouse();
                     if (temp == null)
                     {
@@ -755,7 +755,7 @@ namespace ElteRel
                         info = new Hitinfo();
                         info.m_hitobject = wall;
                         info.m_hitpoint = cur;
-                        info.m_hitstate = HIT_STATE.HIT_STATE_BODY;
+                        info.m_hitstate = HIT_STATE.HIT_BODY;
                         info.m_hithouse = m_scene.getcurhouse();
                         // A body hit replaces any chain built so far, so only the last wall that
                         // matches is reported.

@@ -176,7 +176,7 @@ namespace ElteRel
         {
             // If either wall is an arc, the corner is built against the circle and the method
             // returns true no matter how that calculation goes.
-            if (onewall1.N_WallType == WallType.Arc || onewall2.N_WallType == WallType.Arc)
+            if (onewall1.N_WallType == WallType.Wall_Arc || onewall2.N_WallType == WallType.Wall_Arc)
             {
                 LinkWallOneLine_Arc(center, onewall1, onewall2);
                 return true;
@@ -318,7 +318,7 @@ namespace ElteRel
             double r = 0;
 
             //先计算普通墙和弧形墙相交处两个点
-            if (onewall1.N_WallType == WallType.Arc)
+            if (onewall1.N_WallType == WallType.Wall_Arc)
             {
                 a1 = onewall1.N_ArcPoint.N_RCenterPT.X;
                 b1 = onewall1.N_ArcPoint.N_RCenterPT.Y;
@@ -347,7 +347,7 @@ namespace ElteRel
                 pt_c.Y = pt_a.Y = newpt.Y;
             }
 
-            if (onewall2.N_WallType == WallType.Arc)
+            if (onewall2.N_WallType == WallType.Wall_Arc)
             {
                 a1 = onewall2.N_ArcPoint.N_RCenterPT.X;
                 b1 = onewall2.N_ArcPoint.N_RCenterPT.Y;

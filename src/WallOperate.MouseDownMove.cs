@@ -95,7 +95,7 @@ namespace ElteRel
                             }
                             else
                             {
-                                if (m_CurWall.N_WallType == WallType.Wall_AloneWall)
+                                if (m_CurWall.N_WallType == WallType.CYNENOR_WALLTYPE_ALONEWALL)
                                 {
                                     Set_AloneWall_Dim(true, m_CurWall);
                                 }
@@ -220,7 +220,7 @@ namespace ElteRel
                     {
                         m_CurWall = NewWall();
                         // A standalone wall has both sides set and never joins other walls.
-                        m_CurWall.N_WallType = WallType.Wall_AloneWall;
+                        m_CurWall.N_WallType = WallType.CYNENOR_WALLTYPE_ALONEWALL;
                         m_CurWall.setLeftSide(true);
                         m_CurWall.setRightSide(true);
                         m_CurWall.setstartPoint(m_scene.YF_AddFirstPoint);
@@ -280,7 +280,7 @@ namespace ElteRel
         {
             List<Wall> walllist = m_scene.getcurhouse().N_GetCalWallList();
             m_scene.ResetTempObject();
-            if (optwall.N_WallType == WallType.Wall_Normal)
+            if (optwall.N_WallType == WallType.CYNENOR_WALLTYPE_GENERAL)
             {
                 List<Wall> allwall = new List<Wall>();
                 List<Wall> tempstartwalls = YYF_GetWallByPoint(optwall.getStartpoint());
@@ -322,7 +322,7 @@ namespace ElteRel
                 optwall.New_CalWallDim(false);
                 optwall.New_SetShowDim(true, showtext);
             }
-            else if (optwall.N_WallType == WallType.Wall_AloneWall)
+            else if (optwall.N_WallType == WallType.CYNENOR_WALLTYPE_ALONEWALL)
             {
                 // Standalone walls show their dimension without the text box.
                 optwall.New_CalWallDim(false);
@@ -866,7 +866,7 @@ namespace ElteRel
                 m_scene.YLine = 0;
                 // Snap points are cleared once a drag actually starts.
                 m_scene.YYF_AddShowGrandPoints(null);
-                if (m_CurWall.N_WallType == WallType.Wall_Normal)
+                if (m_CurWall.N_WallType == WallType.CYNENOR_WALLTYPE_GENERAL)
                 {
                     m_scene.m_drawpanel.Focus();
                     m_scene.ResetTempObject();
@@ -875,7 +875,7 @@ namespace ElteRel
                     New_ReCallAreals();
                     redraw();
                 }
-                else if (m_CurWall.N_WallType == WallType.Wall_AloneWall)
+                else if (m_CurWall.N_WallType == WallType.CYNENOR_WALLTYPE_ALONEWALL)
                 {
                     
                     YYF_NewWallMove_AloneWall(YYF_Mouse_downPoint, screenCoord, m_CurWall);
@@ -890,7 +890,7 @@ namespace ElteRel
                 //确保至少点击了一次鼠标
                 if (YYF_Mouse_downPoint == screenCoord)
                     return;
-                if (m_CurWall.N_WallType == WallType.Wall_AloneWall)
+                if (m_CurWall.N_WallType == WallType.CYNENOR_WALLTYPE_ALONEWALL)
                 {
                     // The wall's own corners and the previous position are excluded from snapping,
                     // so a dragged end does not snap onto itself.
@@ -907,7 +907,7 @@ namespace ElteRel
                 {
                     New_MoveArcPoint(screenCoord);
                 }
-                else if (m_CurWall.N_WallType == WallType.Wall_Normal)
+                else if (m_CurWall.N_WallType == WallType.CYNENOR_WALLTYPE_GENERAL)
                 {
                     New_MoveWallPoint(YYF_Mouse_downPoint, screenCoord, m_CurWall);
                 }

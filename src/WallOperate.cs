@@ -181,7 +181,7 @@ namespace ElteRel
                     return;
                 }
                 DrawObject obj = hit.m_hitobject;
-                if (obj.gettype() != Object_Type.OBJ_WALL)
+                if (obj.gettype() != Object_Type.WALL)
                 { 
                     return;
                 }
@@ -299,14 +299,14 @@ namespace ElteRel
                     // default(WallType), and whichever branch matches that value still runs.
                     bool isB = Enum.TryParse(m_scene.New_ClickMessage.N_WallType, out newType);
                     
-                    if (newType == WallType.PT_WT_CENTER)
+                    if (newType == WallType.CYNENOR_WALLTYPE_ALONEWALL)
                     {
                         // 设置成中心点墙
                         m_CurWall.N_WallType = newType;
                         m_CurWall.Fill_Center_Wall();
                         m_CurWall.ReCalDoorWindowBalcony();
                     }
-                    else if (newType == WallType.PT_WT_LINE)
+                    else if (newType == WallType.CYNENOR_WALLTYPE_GENERAL)
                     {
                         // 设置成线性墙
                         m_CurWall.N_WallType = newType;
@@ -323,7 +323,7 @@ namespace ElteRel
                             // 重新计算房间中心点
                         }
                     }
-                    else if ((m_CurWall.N_WallType != WallType.PT_WT_Arc) && (newType == WallType.PT_WT_Arc))
+                    else if ((m_CurWall.N_WallType != WallType.Wall_Arc) && (newType == WallType.Wall_Arc))
                     {
                         // 圆弧墙
                         m_CurWall.N_WallType = newType;
@@ -610,7 +610,7 @@ namespace ElteRel
             {
                 // Shift moves focus to the dimension text box of the line or centre wall being
                 // drawn, so a length can be typed.
-                if (m_CurWall != null &&( m_CurWall.N_WallType == WallType.PT_WT_LINE || m_CurWall.N_WallType == WallType.PT_WT_CENTER))
+                if (m_CurWall != null &&( m_CurWall.N_WallType == WallType.CYNENOR_WALLTYPE_GENERAL || m_CurWall.N_WallType == WallType.CYNENOR_WALLTYPE_ALONEWALL))
                 {
                     m_CurWall.VALLELIAMouseClickWallOperate = this;
                     m_CurWall.N_TextBoxIsUp = 2;

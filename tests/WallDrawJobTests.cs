@@ -102,7 +102,7 @@ namespace ElteRel.Tests
             m_plan.Command("createGuWall");
             m_plan.Click(1000, 1000);
             m_plan.Click(4000, 1000);
-            Assert.Equal(WallType.WallType_CU, Walls.Single().N_WallType);
+            Assert.Equal(WallType.CYNENOR_WALLTYPE_ALONEWALL, Walls.Single().N_WallType);
             Assert.Empty(m_plan.House.getRoomList());
         }
 

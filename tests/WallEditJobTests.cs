@@ -185,7 +185,7 @@ namespace ElteRel.Tests
             DrawRoom();
             Wall top = Select(3000, 1000);
             m_plan.Scene.New_ClickMessage.Y_N_Kuan = 360;
-            m_plan.Scene.New_ClickMessage.N_WallType = "WallType_Arc";
+            m_plan.Scene.New_ClickMessage.N_WallType = "Wall_Arc";
             All(m_plan.Panel).OfType<Button>().Single(b => b.Text == "确定").PerformClick();
             PointH c = new PointH(top.N_ArcPoint.N_RCenterPT.X, top.N_ArcPoint.N_RCenterPT.Y);
             foreach (PointH p in new[] { top.getstart1point(), top.getstart2point(), top.getend1point(), top.getend2point() })

@@ -66,54 +66,28 @@ namespace ScenseBase
         POINT
     }
 
-    /// <summary>
-    /// The given files name the same three results differently (Wall.isHit reports HIT_LINE and
-    /// HIT_PLANE, its callers test HIT_POINT/HIT_BODY and HIT_STATE_POINT/HIT_STATE_BODY).
-    /// </summary>
     public enum HIT_STATE
     {
         HIT_NONE = 0,
         HIT_POINT = 1,
-        HIT_LINE = 1,
-        HIT_STATE_POINT = 1,
-        HIT_BODY = 2,
-        HIT_PLANE = 2,
-        HIT_STATE_BODY = 2
+        HIT_BODY = 2
     }
 
     /// <summary>
-    /// Three kinds under each file's own spelling: normal (0, the default), standalone and arc.
-    /// PT_WT_LINE is the normal wall and PT_WT_CENTER the standalone one.
+    /// Normal (0, the default), standalone and arc walls. The element bar shows these names.
     /// </summary>
     public enum WallType
     {
-        WallType_PT = 0,
-        Wall_Normal = 0,
         CYNENOR_WALLTYPE_GENERAL = 0,
-        PT_WT_LINE = 0,
-        WallType_CU = 1,
-        Wall_AloneWall = 1,
         CYNENOR_WALLTYPE_ALONEWALL = 1,
-        PT_WT_CENTER = 1,
-        WallType_Arc = 2,
-        Wall_Arc = 2,
-        ARCWall = 2,
-        Arc = 2,
-        PT_WT_Arc = 2
+        Wall_Arc = 2
     }
 
-    /// <summary>
-    /// Aliases: WALL = OBJ_WALL = Wall, and DOOR = wall_door, so loading and joint recalculation
-    /// see the same doors.
-    /// </summary>
     public enum Object_Type
     {
         WALL,
-        OBJ_WALL = WALL,
-        Wall = WALL,
         Room,
-        DOOR,
-        wall_door = DOOR,
+        wall_door,
         wall_window,
         wall_balcony
     }
