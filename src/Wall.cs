@@ -1546,7 +1546,7 @@ namespace ElteRel
                 m_textline.startPt = this.N_ArcPoint.Clone();
                 m_textline.endPt = this.N_Center.Clone();
 
-                m_textline.positionPt = ScenseBase.CalTool.Get2PointCenter(m_textline.startPt, m_textline.endPt);
+                m_textline.positionPt = ScenseBase.CalTool.GetPointCenter(m_textline.startPt, m_textline.endPt);
                 m_textline.DimSelect();
             }
 
@@ -1887,7 +1887,7 @@ namespace ElteRel
                     return rf1;
                 }
             }
-            RectangleF rf = cal.check(new List<PointH> { m_start, m_end, m_start1, m_start2, m_end1, m_end2 });
+            RectangleF rf = CalTool.GetPointRect(new List<PointH> { m_start, m_end, m_start1, m_start2, m_end1, m_end2 });
 
 
             return rf;
@@ -3100,7 +3100,7 @@ namespace ElteRel
             foreach (DOOR d in this.m_doorlist)
             {
                 d.setWall(this);
-                d.lineToDoor();
+                d.LineToWall();
 
                 PointH tempDoorPt;
                 // Example: an opening 90 long (corner 0 to corner 3), wall thickness 20, insert
@@ -3125,7 +3125,7 @@ namespace ElteRel
             foreach (WINDOW d in this.m_windowlist)
             {
                 d.setWall(this);
-                d.lineToWindow();
+                d.LineToWall();
                 PointH tempWindowPt;
                 float length1 = (float)ScenseBase.CalTool.GetLineLength(new PointH(d.WindowFourPts[0].X, d.WindowFourPts[0].Y), new PointH(d.WindowFourPts[3].X, d.WindowFourPts[3].Y));//窗的长度
                 float length2 = (float)ScenseBase.CalTool.GetLineLength(d.insertPt, d.Center);
@@ -3145,7 +3145,7 @@ namespace ElteRel
             foreach (BALCONY d in this.m_balconylist)
             {
                 d.setWall(this);
-                d.lineToBalcony();
+                d.LineToWall();
                 PointH tempWindowPt;
                 float length1 = (float)ScenseBase.CalTool.GetLineLength(new PointH(d.BalconyFourPts[0].X, d.BalconyFourPts[0].Y),
                                                         new PointH(d.BalconyFourPts[3].X, d.BalconyFourPts[3].Y));//阳台的长度
@@ -3297,7 +3297,7 @@ namespace ElteRel
                         d.Center = cal.CalVectorPoint(startpt, endpt, d.Center);
                         d.Move(d.Center);
                     }
-                    d.lineToDoor();
+                    d.LineToWall();
                     // The point list is rebuilt on the opening's own wall, which may differ from w
                     // if the opening was re-attached elsewhere.
                     d.getWall().DoorToPts();
@@ -3315,7 +3315,7 @@ namespace ElteRel
                         d.Center = cal.CalVectorPoint(startpt, endpt, d.Center);
                         d.Move(d.Center);
                     }
-                    d.lineToWindow();
+                    d.LineToWall();
                     d.getWall().DoorToPts();
                 }
                 foreach (BALCONY d in w.m_balconylist)
@@ -3323,7 +3323,7 @@ namespace ElteRel
                     d.insertPt = cal.CalVectorPoint(startpt, endpt, d.insertPt);
                     d.Center = cal.CalVectorPoint(startpt, endpt, d.Center);
                     d.Move(d.Center);
-                    d.lineToBalcony();
+                    d.LineToWall();
                     d.getWall().DoorToPts();
                 }
             }
@@ -3360,7 +3360,7 @@ namespace ElteRel
                     d.insertPt.Y = holdPt.Y + (newPt.Y - holdPt.Y) * tempLength / newwalllength;
                     d.Move(d.insertPt);
                     d.rotate(d.Center, d.DoorAngle - tempAngle);
-                    d.lineToDoor();
+                    d.LineToWall();
                     d.getWall().DoorToPts();
                 }
                 else
@@ -3383,7 +3383,7 @@ namespace ElteRel
                     d.rotate(d.Center, d.DoorAngle - tempAngle);
                     d.insertPt.X = holdPt.X + (newPt.X - holdPt.X) * tempLength / newwalllength;
                     d.insertPt.Y = holdPt.Y + (newPt.Y - holdPt.Y) * tempLength / newwalllength;
-                    d.lineToDoor();
+                    d.LineToWall();
                     d.getWall().DoorToPts();
                 }
             }
@@ -3406,7 +3406,7 @@ namespace ElteRel
                     d.insertPt.Y = holdPt.Y + (newPt.Y - holdPt.Y) * tempLength / newwalllength;
                     d.Move(d.insertPt);
                     d.rotate(d.Center, d.WindowAngle - tempAngle);
-                    d.lineToWindow();
+                    d.LineToWall();
                     d.getWall().DoorToPts();
                 }
                 else
@@ -3427,7 +3427,7 @@ namespace ElteRel
                     d.rotate(d.Center, d.WindowAngle - tempAngle);
                     d.insertPt.X = holdPt.X + (newPt.X - holdPt.X) * tempLength / newwalllength;
                     d.insertPt.Y = holdPt.Y + (newPt.Y - holdPt.Y) * tempLength / newwalllength;
-                    d.lineToWindow();
+                    d.LineToWall();
                     d.getWall().DoorToPts();
                 }
             }
@@ -3450,7 +3450,7 @@ namespace ElteRel
                 //计算新的insert点
                 d.insertPt.X = holdPt.X + (newPt.X - holdPt.X) * tempLength / newwalllength;
                 d.insertPt.Y = holdPt.Y + (newPt.Y - holdPt.Y) * tempLength / newwalllength;
-                d.lineToBalcony();
+                d.LineToWall();
                 d.getWall().DoorToPts();
             }
             #endregion
@@ -3496,7 +3496,7 @@ namespace ElteRel
                     {
                         d.setAngle(-ang);
                     }
-                    d.lineToDoor();
+                    d.LineToWall();
                     d.getWall().DoorToPts();
                 }
                 else
@@ -3526,7 +3526,7 @@ namespace ElteRel
                     {
                         d.setAngle(-ang);
                     }
-                    d.lineToDoor();
+                    d.LineToWall();
                     d.getWall().DoorToPts();
                 }
             }
@@ -3557,7 +3557,7 @@ namespace ElteRel
                     {
                         d.setAngle(-ang);
                     }
-                    d.lineToWindow();
+                    d.LineToWall();
                     d.getWall().DoorToPts();
                 }
                 else
@@ -3586,7 +3586,7 @@ namespace ElteRel
                     {
                         d.setAngle(-ang);
                     }
-                    d.lineToWindow();
+                    d.LineToWall();
                     d.getWall().DoorToPts();
                 }
             }
@@ -3616,7 +3616,7 @@ namespace ElteRel
                 {
                     d.setAngle(-ang);
                 }
-                d.lineToBalcony();
+                d.LineToWall();
                 d.getWall().DoorToPts();
             }
         }
@@ -3995,7 +3995,7 @@ namespace ElteRel
                 d.Move(new PointH(d.Center.X + a, d.Center.Y + c));
                 d.insertPt.X = d.insertPt.X + a;
                 d.insertPt.Y = d.insertPt.Y + c;
-                d.lineToDoor();
+                d.LineToWall();
                 d.getWall().DoorToPts();
             }
             foreach (WINDOW d in w.m_windowlist)
@@ -4003,7 +4003,7 @@ namespace ElteRel
                 d.Move(new PointH(d.Center.X + a, d.Center.Y + c));
                 d.insertPt.X = d.insertPt.X + a;
                 d.insertPt.Y = d.insertPt.Y + c;
-                d.lineToWindow();
+                d.LineToWall();
                 d.getWall().DoorToPts();
             }
             foreach (BALCONY d in w.m_balconylist)
@@ -4011,7 +4011,7 @@ namespace ElteRel
                 d.Move(new PointH(d.Center.X + a, d.Center.Y + c));
                 d.insertPt.X = d.insertPt.X + a;
                 d.insertPt.Y = d.insertPt.Y + c;
-                d.lineToBalcony();
+                d.LineToWall();
                 d.getWall().DoorToPts();
             }
         }
@@ -4043,7 +4043,7 @@ namespace ElteRel
                 d.Move(new PointH(d.Center.X + a, d.Center.Y + c));
                 d.insertPt.X = d.insertPt.X + a;
                 d.insertPt.Y = d.insertPt.Y + c;
-                d.lineToDoor();
+                d.LineToWall();
                 d.getWall().DoorToPts();
             }
             foreach (WINDOW d in this.m_windowlist)
@@ -4051,7 +4051,7 @@ namespace ElteRel
                 d.Move(new PointH(d.Center.X + a, d.Center.Y + c));
                 d.insertPt.X = d.insertPt.X + a;
                 d.insertPt.Y = d.insertPt.Y + c;
-                d.lineToWindow();
+                d.LineToWall();
                 d.getWall().DoorToPts();
             }
             foreach (BALCONY d in this.m_balconylist)
@@ -4059,7 +4059,7 @@ namespace ElteRel
                 d.Move(new PointH(d.Center.X + a, d.Center.Y + c));
                 d.insertPt.X = d.insertPt.X + a;
                 d.insertPt.Y = d.insertPt.Y + c;
-                d.lineToBalcony();
+                d.LineToWall();
                 d.getWall().DoorToPts();
             }
         }

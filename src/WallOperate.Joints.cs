@@ -520,7 +520,7 @@ namespace ElteRel
         /// </summary>
         public void New_ReCalAllData(House onehouse) //用于外墙连接
         {
-            List<Wall> walls = onehouse.N_GetCalWallList();
+            List<Wall> walls = onehouse.getWallList(true);
             List<Wall> m_walls = new List<Wall>();
             List<Wall> wrongWalls = new List<Wall>();
             foreach (Wall onewall in walls)
@@ -586,7 +586,7 @@ namespace ElteRel
         public void New_ReCalAllWall()
         {
             House onehouse = m_scene.getcurhouse();
-            List<Wall> walls = onehouse.N_GetCalWallList();
+            List<Wall> walls = onehouse.getWallList(true);
             foreach (Wall onewall in walls)
             {
                 Wall curwall = onewall;
@@ -1007,7 +1007,7 @@ namespace ElteRel
         public List<Wall> VALLELIA_GetWallByPoint(PointH curpoint,ref PointH OptPT)
         {
             List<Wall> listWall = new List<Wall>();
-            List<Wall> Allwalls = m_scene.getcurhouse().N_GetCalWallList();
+            List<Wall> Allwalls = m_scene.getcurhouse().getWallList(true);
             double D1, D2;
             foreach (Wall onewall in Allwalls)
             {

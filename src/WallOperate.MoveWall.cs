@@ -21,7 +21,7 @@ namespace ElteRel
              int deltay = (int)(NewPT.Y - OldPT.Y);//移动后的Y变化值
              float deltax1 = 0;//移动后的X变化值
              float deltay1 = 0;//移动后的Y变化值
-             PointH MiddlePT = CalTool.Get2PointCenter(CurWallstartPT, CurWallEndPT);//当前墙中间点
+             PointH MiddlePT = CalTool.GetPointCenter(CurWallstartPT, CurWallEndPT);//当前墙中间点
 
              PointH NewStartPT = new PointH(CurWallstartPT.X + deltax, CurWallstartPT.Y + deltay);
              PointH NewEndPT = new PointH(CurWallEndPT.X + deltax, CurWallEndPT.Y + deltay);

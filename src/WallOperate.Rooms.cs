@@ -255,7 +255,7 @@ namespace ElteRel
                     // The room's own walls are skipped. Their midpoints lie on the border, where
                     // IsVisible could report them inside.
                     if (room.getwalls().Contains(loopdata)) continue;
-                    var center2 = CalTool.Get2PointCenter(loopdata.getStartpoint(), loopdata.getEndpoint());
+                    var center2 = CalTool.GetPointCenter(loopdata.getStartpoint(), loopdata.getEndpoint());
                     if (region.IsVisible((PointF)center2))
                     {
                         isDelete = true;
@@ -293,7 +293,7 @@ namespace ElteRel
 
             var pts1 = optwall.getStartpoint();
             var pts2 = optwall.getEndpoint();
-            PointH pts = CalTool.Get2PointCenter(pts1, pts2);
+            PointH pts = CalTool.GetPointCenter(pts1, pts2);
             Room room = new Room(m_scene, "房间");
             // The wall midpoint decides which room it is in. The room passed by ref is replaced by
             // the found room when there is one.
@@ -312,7 +312,7 @@ namespace ElteRel
 
                 foreach (var loopsearch in search)
                 {
-                    var loopcenter = CalTool.Get2PointCenter(loopsearch.getStartpoint(), loopsearch.getEndpoint());
+                    var loopcenter = CalTool.GetPointCenter(loopsearch.getStartpoint(), loopsearch.getEndpoint());
                     var istrue = CalTool.TestPointInGraph(roompts, loopcenter);
                     if (istrue)
                     {
@@ -953,7 +953,7 @@ namespace ElteRel
             {
                 optline.startPt = pt.Clone();
                 optline.endPt = ptCross.Clone();
-                optline.positionPt = CalTool.Get2PointCenter(pt, ptCross);
+                optline.positionPt = CalTool.GetPointCenter(pt, ptCross);
                 optline.DimSetting();
 
                 if (showtxt)

@@ -164,7 +164,7 @@ namespace ElteRel
             // opening up with the wall in screen coordinates, where y points down.
             newdoo.rotate(newd, (float)(Math.PI * 2 - angle));
             newdoo.setWall(m_CurWall);
-            newdoo.lineToDoor();
+            newdoo.LineToWall();
             m_CurWall.addDoor(newdoo);
             m_CurWall.DoorToPts();
             m_scene.addObject(newdoo, false);
@@ -264,7 +264,7 @@ namespace ElteRel
             newdoo.rotate(newd, (float)(Math.PI * 2 - angle));
             newdoo.visible = false;
             newdoo.setWall(m_CurWall);
-            newdoo.lineToDoor();
+            newdoo.LineToWall();
             m_CurWall.addDoor(newdoo);
             m_CurWall.DoorToPts();
             m_scene.addObject(newdoo, false);

@@ -44,11 +44,6 @@ namespace CXMTDOOR
             }
         }
 
-        public void lineToDoor()
-        {
-            this.LineToWall();
-        }
-
         /// <summary>
         /// Scales the body from Door.BodyRect: afterwards it is BodyRect.Width·sx by
         /// BodyRect.Height·sy.

@@ -21,11 +21,6 @@ namespace CYNENORBalcony
             set { this.setAngle(value); }
         }
 
-        public void lineToBalcony()
-        {
-            this.LineToWall();
-        }
-
         public override DrawObject instance(Scene s, string n)
         {
             return new BALCONY(s, n);

@@ -21,11 +21,6 @@ namespace CYNENORWindow
             set { this.setAngle(value); }
         }
 
-        public void lineToWindow()
-        {
-            this.LineToWall();
-        }
-
         public override DrawObject instance(Scene s, string n)
         {
             return new WINDOW(s, n);

@@ -128,11 +128,6 @@ namespace ScenseBase
             return (float)(Math.Abs(dx * py - dy * px) / len);
         }
 
-        public static PointH Get2PointCenter(PointH a, PointH b)
-        {
-            return GetPointCenter(a, b);
-        }
-
         public static PointH GetPointCenter(PointH a, PointH b)
         {
             return new PointH((float)(((double)a.X + b.X) / 2), (float)(((double)a.Y + b.Y) / 2));
@@ -216,7 +211,19 @@ namespace ScenseBase
 
         public static RectangleF GetPointRect(List<PointH> pts)
         {
-            return cal.check(pts);
+            if (pts.Count == 0)
+            {
+                return RectangleF.Empty;
+            }
+            float minX = pts[0].X, minY = pts[0].Y, maxX = pts[0].X, maxY = pts[0].Y;
+            foreach (PointH p in pts)
+            {
+                minX = Math.Min(minX, p.X);
+                minY = Math.Min(minY, p.Y);
+                maxX = Math.Max(maxX, p.X);
+                maxY = Math.Max(maxY, p.Y);
+            }
+            return new RectangleF(minX, minY, maxX - minX, maxY - minY);
         }
 
         public static PointH New_CalPoint_ByAngAndLenth(PointH p, float len, float ang)

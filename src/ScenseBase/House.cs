@@ -82,11 +82,6 @@ namespace ScenseBase
             return getObjList("wall").Cast<Wall>().ToList();
         }
 
-        public List<Wall> N_GetCalWallList()
-        {
-            return getWallList(true);
-        }
-
         public List<DrawObject> getTextLineList()
         {
             return getObjList("textline");

@@ -74,7 +74,7 @@ namespace ScenseBase
         /// face 1 (start1, end1) and face 2 (start2, end2). The start triple is the end nearer
         /// the wall's start, whichever way the body faces.
         /// </summary>
-        protected void LineToWall()
+        public void LineToWall()
         {
             PointH a = this.BodyPoint(-this.width / 2, 0f);
             PointH b = this.BodyPoint(this.width / 2, 0f);

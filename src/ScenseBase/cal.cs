@@ -39,23 +39,6 @@ namespace ScenseBase
             return new PointH(p.X + (end.X - start.X), p.Y + (end.Y - start.Y));
         }
 
-        public static RectangleF check(List<PointH> pts)
-        {
-            if (pts.Count == 0)
-            {
-                return RectangleF.Empty;
-            }
-            float minX = pts[0].X, minY = pts[0].Y, maxX = pts[0].X, maxY = pts[0].Y;
-            foreach (PointH p in pts)
-            {
-                minX = Math.Min(minX, p.X);
-                minY = Math.Min(minY, p.Y);
-                maxX = Math.Max(maxX, p.X);
-                maxY = Math.Max(maxY, p.Y);
-            }
-            return new RectangleF(minX, minY, maxX - minX, maxY - minY);
-        }
-
         /// <summary>
         /// Makes a→p horizontal or vertical, whichever is nearer, by editing p in place.
         /// </summary>
