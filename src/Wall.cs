@@ -617,9 +617,8 @@ namespace ElteRel
         {
             if (strcommand == "init")
             {
-                foreach (int id in this.m_doorids)
+                foreach (int i in this.m_doorids)
                 {
-                    int i = id;
                     long factID = i;
                     DrawObject dr = this.m_scene.GetObjectByID(factID);
                     if (dr == null)
@@ -632,17 +631,15 @@ namespace ElteRel
                     }
                     this.m_doorlist.Add((DOOR)dr);
                 }
-                foreach (int id in this.m_windowids)
+                foreach (int i in this.m_windowids)
                 {
-                    int i = id;
                     long factID = i;
                     DrawObject dr = this.m_scene.GetObjectByID(factID);
                     if (dr != null) this.m_windowlist.Add((WINDOW)dr);
                 }
 
-                foreach (int id in this.m_balconyids)
+                foreach (int i in this.m_balconyids)
                 {
-                    int i = id;
                     long factID = i;
                     DrawObject dr = this.m_scene.GetObjectByID(factID);
                     if (dr != null) this.m_balconylist.Add((BALCONY)dr);
@@ -3630,9 +3627,8 @@ namespace ElteRel
         {
             List<Room> rooms = new List<Room>();
             Room r = new Room(this.m_scene, "房间");
-            foreach (Wall wall in m_scene.getcurhouse().getWallList(true))
+            foreach (Wall w in m_scene.getcurhouse().getWallList(true))
             {
-                Wall w = wall;
                 if (ScenseBase.CalTool.GetLineLength(w.getStartpoint(), standardPt) < 0.1)
                 {
                     if (w.m_doorlist.Count != 0 || w.m_windowlist.Count != 0 || w.m_balconylist.Count != 0)
@@ -3643,9 +3639,8 @@ namespace ElteRel
                         VALLELIA_MoveObject(w.getEndpoint(), standardPt, newPt);
                     }
                     w.setstartPoint(new PointH(newPt.X, newPt.Y));
-                    foreach (Room room in r.getRoomsByWall(w))
+                    foreach (Room rs in r.getRoomsByWall(w))
                     {
-                        Room rs = room;
                         if (!rooms.Contains(rs))
                         {
                             rooms.Add(rs);
@@ -3659,9 +3654,8 @@ namespace ElteRel
                         VALLELIA_MoveObject(w.getStartpoint(), standardPt, newPt);
                     }
                     w.setendPoint(new PointH(newPt.X, newPt.Y));
-                    foreach (Room room in r.getRoomsByWall(w))
+                    foreach (Room rs in r.getRoomsByWall(w))
                     {
-                        Room rs = room;
                         if (!rooms.Contains(rs))
                         {
                             rooms.Add(rs);
@@ -3669,9 +3663,8 @@ namespace ElteRel
                     }
                 }
             }
-            foreach (Room room in rooms)
+            foreach (Room ro in rooms)
             {
-                Room ro = room;
                 Ground gr = ro.getground();
                 for (int i = 0; i < gr.Points.Count; i++)
                 {
@@ -3695,9 +3688,8 @@ namespace ElteRel
         {
             List<Room> rooms = new List<Room>();
             Room r = new Room(this.m_scene, "房间");
-            foreach (Wall wall in m_scene.getcurhouse().getWallList(true))
+            foreach (Wall w in m_scene.getcurhouse().getWallList(true))
             {
-                Wall w = wall;
                 if (ScenseBase.CalTool.GetLineLength(w.getStartpoint(), standardPt) < 0.1)
                 {
                     if (w.m_doorlist.Count != 0 || w.m_windowlist.Count != 0 || w.m_balconylist.Count != 0)
@@ -3705,9 +3697,8 @@ namespace ElteRel
                         wallobjsmove(w.getEndpoint(), standardPt, newPt, w);
                     }
                     w.setstartPoint(new PointH(newPt.X, newPt.Y));
-                    foreach (Room room in r.getRoomsByWall(w))
+                    foreach (Room rs in r.getRoomsByWall(w))
                     {
-                        Room rs = room;
                         if (!rooms.Contains(rs))
                         {
                             rooms.Add(rs);
@@ -3722,9 +3713,8 @@ namespace ElteRel
                         wallobjsmove(w.getStartpoint(), standardPt, newPt, w);
                     }
                     w.setendPoint(new PointH(newPt.X, newPt.Y));
-                    foreach (Room room in r.getRoomsByWall(w))
+                    foreach (Room rs in r.getRoomsByWall(w))
                     {
-                        Room rs = room;
                         if (!rooms.Contains(rs))
                         {
                             rooms.Add(rs);
@@ -3732,9 +3722,8 @@ namespace ElteRel
                     }
                 }
             }
-            foreach (Room room in rooms)
+            foreach (Room ro in rooms)
             {
-                Room ro = room;
                 Ground gr = ro.getground();
                 for (int i = 0; i < gr.Points.Count; i++)
                 {
@@ -3768,9 +3757,8 @@ namespace ElteRel
             List<Room> rooms = new List<Room>();
             List<Wall> startWalls = new List<Wall>();
             List<Wall> endWalls = new List<Wall>();
-            foreach (Wall wall in m_scene.getcurhouse().getWallList(true))
+            foreach (Wall w in m_scene.getcurhouse().getWallList(true))
             {
-                Wall w = wall;
                 //方向的移动都是以起末端头相接的时候那么 后续的代码都是一样的
                 if (ScenseBase.CalTool.GetLineLength(w.getStartpoint(), starpoint) < 0.1)
                 {
@@ -3780,9 +3768,8 @@ namespace ElteRel
                         w.Y_StarOrEnd_Point = w.getEndpoint();
                         startWalls.Add(w);
                     }
-                    foreach (Room room in r.getRoomsByWall(w))
+                    foreach (Room rs in r.getRoomsByWall(w))
                     {
-                        Room rs = room;
                         if (!rooms.Contains(rs))
                         {
                             rooms.Add(rs);
@@ -3797,9 +3784,8 @@ namespace ElteRel
                         w.Y_StarOrEnd_Point = w.getStartpoint();
                         startWalls.Add(w);
                     }
-                    foreach (Room room in r.getRoomsByWall(w))
+                    foreach (Room rs in r.getRoomsByWall(w))
                     {
-                        Room rs = room;
                         if (!rooms.Contains(rs))
                         {
                             rooms.Add(rs);
@@ -3814,9 +3800,8 @@ namespace ElteRel
                         w.Y_StarOrEnd_Point = w.getEndpoint();
                         endWalls.Add(w);
                     }
-                    foreach (Room room in r.getRoomsByWall(w))
+                    foreach (Room rs in r.getRoomsByWall(w))
                     {
-                        Room rs = room;
                         if (!rooms.Contains(rs))
                         {
                             rooms.Add(rs);
@@ -3831,9 +3816,8 @@ namespace ElteRel
                         w.Y_StarOrEnd_Point = w.getStartpoint();
                         endWalls.Add(w);
                     }
-                    foreach (Room room in r.getRoomsByWall(w))
+                    foreach (Room rs in r.getRoomsByWall(w))
                     {
-                        Room rs = room;
                         if (!rooms.Contains(rs))
                         {
                             rooms.Add(rs);
@@ -3857,15 +3841,13 @@ namespace ElteRel
             {
                 // The neighbours' current geometry is snapshotted before any of them is changed,
                 // so a failed drag can be reset.
-                foreach (Wall wall in startWalls)
+                foreach (Wall w in startWalls)
                 {
-                    Wall w = wall;
                     w.setfirstpoint();
                     w.setlastpoint();
                 }
-                foreach (Wall wall in endWalls)
+                foreach (Wall w in endWalls)
                 {
-                    Wall w = wall;
                     w.setfirstpoint();
                     w.setlastpoint();
                 }
@@ -3955,9 +3937,8 @@ namespace ElteRel
                     }
                 }
             }
-            foreach (Room room in rooms)
+            foreach (Room r in rooms)
             {
-                Room r = room;
                 List<Wall> newroomWS = new List<Wall>();
                 List<DrawObject> ground = m_scene.getObjList("ground");
                 deadWall.ForEach(x => r.getwalls().Remove(x));
@@ -3981,9 +3962,8 @@ namespace ElteRel
                 List<DrawObject> composegroup = m_scene.getcurhouse().getObjList("composegroup");
                 // Every object listed under "composegroup" is cast to ComposeGroup. A list entry
                 // of another type would throw here.
-                foreach (DrawObject dr in composegroup)
+                foreach (ComposeGroup co in composegroup)
                 {
-                    ComposeGroup co = (ComposeGroup)dr;
                     if (co.N_wallid == w_id)
                     {
                         co.ReSetPosition(a, c);
@@ -4029,9 +4009,8 @@ namespace ElteRel
             {
                 long w_id = this.getObjectID();
                 List<DrawObject> composegroup = m_scene.getcurhouse().getObjList("composegroup");
-                foreach (DrawObject dr in composegroup)
+                foreach (ComposeGroup co in composegroup)
                 {
-                    ComposeGroup co = (ComposeGroup)dr;
                     if (co.N_wallid == w_id)
                     {
                         co.ReSetPosition(a, c);
@@ -4185,9 +4164,8 @@ namespace ElteRel
                         }
                         Room r = new Room(this.m_scene, "name");
                         List<Room> needNewrooms = r.getRoomsByWalls(new List<Wall> { curwall });
-                        foreach (Room room in needNewrooms)
+                        foreach (Room x in needNewrooms)
                         {
-                            Room x = room;
                             x.AddWall(newWall);
                         }
                     }
@@ -4222,9 +4200,8 @@ namespace ElteRel
                         }
                         Room r = new Room(this.m_scene, "name");
                         List<Room> needNewrooms = r.getRoomsByWalls(new List<Wall> { curwall });
-                        foreach (Room room in needNewrooms)
+                        foreach (Room x in needNewrooms)
                         {
-                            Room x = room;
                             x.AddWall(newWall);
                         }
                     }
@@ -4291,27 +4268,24 @@ namespace ElteRel
         {
             Room r = new Room(this.m_scene, "name");
             List<Room> newnewrooms = r.getRoomsByWalls(new List<Wall> { curwall, NotNeed });
-            foreach (Room room in newnewrooms)
+            foreach (Room x in newnewrooms)
             {
-                Room x = room;
                 if (!x.getwalls().Contains(w))
                 {
                     x.AddWall(w);
                 }
             }
             List<Room> newrooms = r.getRoomsByWalls(new List<Wall> { Need });
-            foreach (Room room in newrooms)
+            foreach (Room x in newrooms)
             {
-                Room x = room;
                 if (!x.getwalls().Contains(w))
                 {
                     x.AddWall(w);
                 }
             }
             List<Room> needNewrooms = r.getRoomsByWalls(new List<Wall> { Need, curwall });
-            foreach (Room room in needNewrooms)
+            foreach (Room x in needNewrooms)
             {
-                Room x = room;
                 x.getwalls().Remove(w);
             }
         }
@@ -4389,9 +4363,8 @@ namespace ElteRel
                     }
                     Room r = new Room(this.m_scene, "name");
                     List<Room> newrooms = r.getRoomsByWalls(new List<Wall> { OptionWall });
-                    foreach (Room room in newrooms)
+                    foreach (Room x in newrooms)
                     {
-                        Room x = room;
                         if (!x.getwalls().Contains(curwall))
                         {
                             x.AddWall(curwall);
@@ -4414,9 +4387,8 @@ namespace ElteRel
                     }
                     Room r = new Room(this.m_scene, "name");
                     List<Room> newrooms = r.getRoomsByWalls(new List<Wall> { OptionWall });
-                    foreach (Room room in newrooms)
+                    foreach (Room x in newrooms)
                     {
-                        Room x = room;
                         if (!x.getwalls().Contains(curwall))
                         {
                             x.AddWall(curwall);
@@ -4590,9 +4562,8 @@ namespace ElteRel
         {
             Boolean startouterwall = false;
             Boolean endouterwall = false;
-            foreach (Wall wall in m_scene.getcurhouse().getWallList(true))
+            foreach (Wall w in m_scene.getcurhouse().getWallList(true))
             {
-                Wall w = wall;
                 if (w == this)
                 {
                     continue;
@@ -4614,9 +4585,8 @@ namespace ElteRel
             PointH p2 = ScenseBase.CalTool.GetClosePt(m_start2, m_end2, m_start1, true);
             if (startouterwall)
             {
-                foreach (Wall wall in m_scene.getcurhouse().getWallList(true))
+                foreach (Wall w in m_scene.getcurhouse().getWallList(true))
                 {
-                    Wall w = wall;
                     if (w == this)
                     {
                         continue;
@@ -4729,9 +4699,8 @@ namespace ElteRel
             PointH _p2 = ScenseBase.CalTool.GetClosePt(m_start2, m_end2, m_end1, true);
             if (endouterwall)
             {
-                foreach (Wall wall in m_scene.getcurhouse().getWallList(true))
+                foreach (Wall w in m_scene.getcurhouse().getWallList(true))
                 {
-                    Wall w = (Wall)wall;
                     if (w == this)
                     {
                         continue;

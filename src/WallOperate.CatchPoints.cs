@@ -220,9 +220,8 @@ namespace ElteRel
             temp.X = cur.X;
             temp.Y = cur.Y;
             List<PointH> arrpt = new List<PointH>();
-            foreach (DrawObject o in m_scene.getcurhouse().getWallList(true))
+            foreach (Wall wall in m_scene.getcurhouse().getWallList(true))
             {
-                Wall wall = (Wall)o;
                 PointH procpt = null;
                 if (!arrpt.Contains(wall.getStartpoint()))
                 {

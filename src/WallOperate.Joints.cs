@@ -523,9 +523,8 @@ namespace ElteRel
             List<Wall> walls = onehouse.getWallList(true);
             List<Wall> m_walls = new List<Wall>();
             List<Wall> wrongWalls = new List<Wall>();
-            foreach (Wall onewall in walls)
+            foreach (Wall curwall in walls)
             {
-                Wall curwall = onewall;
                 double wfLength = ScenseBase.CalTool.GetLineLength(curwall.getStartpoint(), curwall.getEndpoint());
                 // A wall whose endpoints coincide would give an undefined direction, so it is
                 // deleted and kept out of all later steps.
@@ -587,9 +586,8 @@ namespace ElteRel
         {
             House onehouse = m_scene.getcurhouse();
             List<Wall> walls = onehouse.getWallList(true);
-            foreach (Wall onewall in walls)
+            foreach (Wall curwall in walls)
             {
-                Wall curwall = onewall;
                 curwall.CalState = CALWALL_STATE.CAL_NO;
                 curwall.New_Fill_Arc_Wall();
             }
@@ -696,9 +694,8 @@ namespace ElteRel
             //只返回外墙
             List<Wall> unorderwalls = new List<Wall>();
             Room m_proom = new Room(m_scene, "房间");
-            foreach (DrawObject curobj in curhouse.getWallList(true))
+            foreach (Wall curwall in curhouse.getWallList(true))
             {
-                Wall curwall = (Wall)curobj;
                 // A wall that borders exactly one room and has no side flag set is taken to be on
                 // the outer boundary.
                 if (m_proom.getRoomsByWall(curwall).Count == 1 && !curwall.getLeftSide() && !curwall.getRightSide())

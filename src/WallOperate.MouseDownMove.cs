@@ -408,9 +408,8 @@ namespace ElteRel
 
                     Room tempr = new Room(m_scene, "temproom");
                     List<Room> rooms = tempr.getRoomsByWall(wall);
-                    foreach (Room troom in rooms)
+                    foreach (Room room in rooms)
                     {
-                        Room room = troom;
                         room.YYF_InsertWall(newwall);
                     }
                     List<Wall> tempwalllist = new List<Wall>();
@@ -475,9 +474,8 @@ namespace ElteRel
                     //加入到房间中，房间墙体重新排序
                     Room tempr = new Room(m_scene, "temproom");
                     List<Room> rooms = tempr.getRoomsByWall(wall);
-                    foreach (Room troom in rooms)
+                    foreach (Room room in rooms)
                     {
-                        Room room = troom;
                         room.YYF_InsertWall(newwall);
                     }
                     //处理共线方程式，并放入墙链表
@@ -561,9 +559,8 @@ namespace ElteRel
                         // When several walls meet at the start point, only those whose lines cross
                         // the new wall's line are kept. cendp holds the crossing of the last one
                         // tested.
-                        foreach (Wall cendwall in listwall)
+                        foreach (Wall yestwall in listwall)
                         {
-                            Wall yestwall = cendwall;
                             bool flag2231 = CalTool.Get2LineCrossPt(yestwall.getStartpoint(), yestwall.getEndpoint(), m_CurWall.getStartpoint(), m_CurWall.getEndpoint(), true, ref cendp);
                             if (flag2231)
                             {
@@ -592,9 +589,8 @@ namespace ElteRel
                                     //加入到房间中，房间墙体重新排序
                                     Room tempr = new Room(m_scene, "temproom");
                                     List<Room> rooms = tempr.getRoomsByWall(tempwall);
-                                    foreach (Room troom in rooms)
+                                    foreach (Room room in rooms)
                                     {
-                                        Room room = troom;
                                         List<Wall> newroomWS = new List<Wall>();
                                         // Each affected room gets the new half added, and then its
                                         // wall list is copied and set again together with its
@@ -659,9 +655,8 @@ namespace ElteRel
                             //加入到房间中，房间墙体重新排序
                             Room tempr = new Room(m_scene, "temproom");
                             List<Room> rooms = tempr.getRoomsByWall(wall);
-                            foreach (Room troom in rooms)
+                            foreach (Room room in rooms)
                             {
-                                Room room = troom;
                                 List<Wall> newroomWS = new List<Wall>();
                                 room.AddWall(newwall);
                                 room.getwalls().ForEach(aw =>
@@ -733,9 +728,8 @@ namespace ElteRel
                     {
                         PointH cendp = new PointH();
                         List<Wall> cwalllist = new List<Wall>();
-                        foreach (Wall cendwall in listwall)
+                        foreach (Wall yestwall in listwall)
                         {
-                            Wall yestwall = cendwall;
                             bool flag2231 = CalTool.Get2LineCrossPt(yestwall.getStartpoint(), yestwall.getEndpoint(), m_CurWall.getStartpoint(), m_CurWall.getEndpoint(), true, ref cendp);
                             if (flag2231)
                             {
@@ -761,9 +755,8 @@ namespace ElteRel
                                     //加入到房间中，房间墙体重新排序
                                     Room tempr = new Room(m_scene, "temproom");
                                     List<Room> rooms = tempr.getRoomsByWall(tempwall);
-                                    foreach (Room troom in rooms)
+                                    foreach (Room room in rooms)
                                     {
-                                        Room room = troom;
                                         // Unlike the other split branches, the room only gets the
                                         // new half added here. Its wall list is not set again.
                                         room.AddWall(newwall);
@@ -807,9 +800,8 @@ namespace ElteRel
                         //加入到房间中，房间墙体重新排序
                         Room tempr = new Room(m_scene, "temproom");
                         List<Room> rooms = tempr.getRoomsByWall(wall);
-                        foreach (Room troom in rooms)
+                        foreach (Room room in rooms)
                         {
-                            Room room = troom;
                             List<Wall> newroomWS = new List<Wall>();
                             room.AddWall(newwall);
                             room.getwalls().ForEach(aw =>

@@ -55,9 +55,8 @@ namespace ElteRel
              List<Wall> allmovingwalllist = m_scene.getcurhouse().getWallList(true);
              allmovingwalllist.Remove(CurWall);
              int MoveWallIsError = 0;
-             foreach(Wall movterwall in allmovingwalllist)
+             foreach(Wall movewall in allmovingwalllist)
              {
-                 Wall movewall=movterwall;
                  PointH movestart = movewall.getStartpoint();
                  PointH moveend = movewall.getEndpoint();
                  PointH moveCrossPT=new PointH();
@@ -165,9 +164,8 @@ namespace ElteRel
              }
              else if (optCommand == 5 || optCommand == 4)//直接移动和延长
              {
-                 foreach(Wall startptwall in startPTWalls)
+                 foreach(Wall ss in startPTWalls)
                  { 
-                       Wall ss=startptwall ;
                     if(ss.Y_StartOrEnd)
                          ss.setstartPoint( StartCrossPT);
                    else
@@ -192,9 +190,8 @@ namespace ElteRel
                  if (optCommand2 == 5 ||optCommand2 == 4)
                  {
                      CalTool.Get2LineCrossPt(endPTWalls[0].getStartpoint(), endPTWalls[0].getEndpoint(), CureWallStartTempPT, StartCrossPT, true, ref EndCrossPT);
-                     foreach (Wall endptwall in endPTWalls)
+                     foreach (Wall ss in endPTWalls)
                      { 
-                           Wall ss=endptwall ;
                         if(ss.Y_StartOrEnd)
                              ss.setstartPoint( EndCrossPT);
                        else
@@ -228,9 +225,8 @@ namespace ElteRel
                  if (optCommand2 == 5 || optCommand2 == 4)
                  {
                      CalTool.Get2LineCrossPt(EndNeedOptWall.getStartpoint().Clone(), EndNeedOptWall.getEndpoint().Clone(), CureWallStartTempPT.Clone(), StartCrossPT.Clone(), true, ref EndCrossPT);
-                     foreach (Wall endptwall in endPTWalls)
+                     foreach (Wall ss in endPTWalls)
                      {
-                          Wall ss=endptwall ;
                          if(ss.Y_StartOrEnd)
                              ss.setstartPoint( EndCrossPT);
                        else
@@ -262,9 +258,8 @@ namespace ElteRel
          private PointH Command_IS_3(PointH CurWallStartPT, PointH CurWallEndPT, List<Wall> EndPTWalls, PointH StartCrossPT, int EndOptComm, Wall curwall, List<Room> NeedRecaltRooms, List<Wall> StartWalls)
          {
              Wall AddCrossWall = VALLELIAAddWall(StartCrossPT, CurWallStartPT); Room room = new Room(m_scene, "name");
-             foreach(Wall startwall in StartWalls)
+             foreach(Wall wall in StartWalls)
              {
-                 Wall wall=startwall ;
                  List<Room> roomsByWalls = room.getRoomsByWalls(new List<Wall>() { curwall, wall });
                  foreach(Room roomtemp in roomsByWalls)
                  {
@@ -282,9 +277,8 @@ namespace ElteRel
              if (EndOptComm == 3)
              {
                  Wall AddCrossWall2 = VALLELIAAddWall(CurWallEndPT, CureWallStartTempPT);
-                 foreach (Wall endwall in EndPTWalls)
+                 foreach (Wall wall in EndPTWalls)
                  {
-                    Wall wall=endwall;
                   List<Room>   roomsByWalls = room.getRoomsByWalls(new List<Wall>() { curwall, wall });
                     foreach (Room roomtemp in roomsByWalls)
                     {
@@ -300,9 +294,8 @@ namespace ElteRel
                  // For codes 4 and 5, the far end is moved onto the line through the first end
                  // neighbour. Then every end neighbour is reattached there.
                  CalTool.Get2LineCrossPt(EndPTWalls[0].getStartpoint(), EndPTWalls[0].getEndpoint(), CureWallStartTempPT, StartCrossPT, true, ref CureWallStartTempPT);
-                 foreach (Wall endwall in EndPTWalls)
+                 foreach (Wall wall in EndPTWalls)
                  {
-                    Wall wall=endwall ;
                     if (wall.Y_StartOrEnd)
                         wall.setstartPoint(CureWallStartTempPT);
                     else
@@ -338,9 +331,8 @@ namespace ElteRel
                  // Rooms are collected before any point moves, because the lookups by wall pairs
                  // depend on the current geometry and links. HasRecaltRooms are exactly the rooms
                  // that will receive the bridging wall.
-                 foreach (Wall StartOtherWall in StartPTWalls)
+                 foreach (Wall stw in StartPTWalls)
                  {
-                      Wall stw = StartOtherWall;
                      List<Room> roomsByWalls = room.getRoomsByWalls(new List<Wall>() { curwall, stw });
                      foreach (Room roomtemp in roomsByWalls)
                      {
@@ -404,9 +396,8 @@ namespace ElteRel
                      { AddCrossWall22 = VALLELIAAddWall(CurWallEndPT, CureWallStartTempPT); }
                     else
                      { AddCrossWall22 = VALLELIAAddWall(CureWallStartTempPT, CurWallEndPT); }
-                    foreach (Wall endwall in EndPTWalls)
+                    foreach (Wall ew in EndPTWalls)
                     {
-                         Wall ew=endwall;
                       List<Room> roomsByWalls = room.getRoomsByWalls(new List<Wall>() { curwall, ew });
                         foreach (Room roomtemp in roomsByWalls)
                         {
@@ -420,9 +411,8 @@ namespace ElteRel
                  if (EndOptComm == 5 || EndOptComm == 4)
                  {
                      CalTool.Get2LineCrossPt(EndPTWalls[0].getStartpoint(), EndPTWalls[0].getEndpoint(), CureWallStartTempPT, StartCrossPT, true, ref EndCrossPT);
-                     foreach (Wall endwall in EndPTWalls)
+                     foreach (Wall ew in EndPTWalls)
                      {
-                         Wall ew=endwall ;
                        if(ew.Y_StartOrEnd)
                            ew.setstartPoint(EndCrossPT);
                        else
@@ -447,9 +437,8 @@ namespace ElteRel
                      List<Room> EndHasRecaltRooms = new List<Room>();
                      // This also removes the chosen wall from the caller's end list.
                      EndPTWalls.Remove(EndNeedOptWall); 
-                     foreach (Wall endwall in EndPTWalls)
+                     foreach (Wall ew in EndPTWalls)
                      {
-                         Wall ew=endwall ;
                       List<Room> roomsByWalls = room.getRoomsByWalls(new List<Wall>() { curwall, ew});
                         foreach (Room roomtemp in roomsByWalls)
                         {
@@ -528,9 +517,8 @@ namespace ElteRel
              }
              if (EndOptComm == 2)
              {
-                 foreach (Wall endwall in EndPTWalls)
+                 foreach (Wall ew in EndPTWalls)
                  {
-                    Wall ew=endwall ;
                     if (ew.Y_StartOrEnd)
                         ew.setstartPoint(CureWallStartTempPT);
                     else
@@ -563,9 +551,8 @@ namespace ElteRel
              if (EndOptComm == 5 || EndOptComm == 4)
              {
                  CalTool.Get2LineCrossPt(EndPTWalls[0].getStartpoint(), EndPTWalls[0].getEndpoint(), CureWallStartTempPT, StartCrossPT, true, ref EndCrossPT);
-                 foreach (Wall endwall in EndPTWalls)
+                 foreach (Wall ew in EndPTWalls)
                  {
-                    Wall ew=endwall;
                     if (ew.Y_StartOrEnd)
                         ew.setstartPoint(EndCrossPT);
                     else

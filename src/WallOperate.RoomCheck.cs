@@ -37,9 +37,8 @@ namespace ElteRel
               // This is a working copy of m_arraylist. The existing walls found for each candidate
               // outline are appended to it, so it must be rebuilt before the next search.
               List<Wall> templistwall = new List<Wall>();
-              foreach (Wall wall in m_arraylist)
+              foreach (Wall w in m_arraylist)
               {
-                  Wall w = wall;
                   templistwall.Add(w);
               }
 
@@ -54,9 +53,8 @@ namespace ElteRel
 
               while (pt!=null)
               {
-                  foreach (Wall w22 in lists2)
+                  foreach (Wall w in lists2)
                   {
-                      Wall w = w22;
                       templistwall.Add(w);
                   }
                 
@@ -274,9 +272,8 @@ namespace ElteRel
                           {
                              lastwall = null;
                               //遍历  
-                              foreach (Wall w in lists2)
+                              foreach (Wall o in lists2)
                               {
-                                  Wall o = w;
                                   // A wall already walked is skipped, so the walk never turns back
                                   // along the same wall.
                                   if (oldlist.Contains(o))//去重
@@ -296,9 +293,8 @@ namespace ElteRel
                               if (lastwall == null)
                               {
                                   //清空
-                                  foreach (Wall w in oldlist)
+                                  foreach (Wall o in oldlist)
                                   {
-                                      Wall o = w;
                                       lists2.Remove(o);
                                   }
                                   oldlist.Clear();
@@ -315,9 +311,8 @@ namespace ElteRel
                           // lists2 now holds only the walked sub-path. That sub-path is the set
                           // removed from the search pool below.
                           lists2.Clear();
-                          foreach (Wall w in oldlist)
+                          foreach (Wall o in oldlist)
                           {
-                              Wall o = w;
                               lists2.Add(o);
                           }
                       }
@@ -330,18 +325,16 @@ namespace ElteRel
                       // Removing the used walls from the pool makes the next findroomwalls call
                       // look for a different outline. Without this the loop would find the same
                       // path again.
-                      foreach (Wall w in lists2)
+                      foreach (Wall o in lists2)
                       {
-                          Wall o = w;
                           walls.Remove(o);
                       }
                       start.Clear();
                       start.Add(lists[0].getStartpoint());
                       lists2.Clear();
                   templistwall = new List<Wall>();
-                  foreach (Wall wall in m_arraylist)
+                  foreach (Wall w in m_arraylist)
                   {
-                      Wall w = wall;
                       templistwall.Add(w);
                   }
                   }
@@ -367,12 +360,10 @@ namespace ElteRel
           // This also ends the recursion once every wall has been used up.
           if (walls.Count < 1)
               return null;
-          foreach (PointH a in startpts)
+          foreach (PointH start in startpts)
           {
-              PointH start = a;
-              foreach (Wall w in walls)
+              foreach (Wall wall in walls)
               {
-                  Wall wall = w;
                   if ((wall.getStartpoint() == start && wall.getEndpoint() == endpt) ||
                         (wall.getEndpoint() == start && wall.getStartpoint() == endpt))
                   {
@@ -385,17 +376,14 @@ namespace ElteRel
           // never step back across them.
           List<PointH> newstart = new List<PointH>();
           List<Wall> newlist = new List<Wall>();
-          foreach (Wall w in walls)
+          foreach (Wall wall in walls)
           {
-              Wall wall = w;
               newlist.Add(wall);
           }
-          foreach (PointH a in startpts)
+          foreach (PointH start in startpts)
           {
-              PointH start = a;
-              foreach (Wall w in walls)
+              foreach (Wall wall in walls)
               {
-                  Wall wall = w;
                   // A wall joining two points of the current ring is skipped, since it moves the
                   // search no further out.
                   if (startpts.Contains(wall.getStartpoint()) && startpts.Contains(wall.getEndpoint()))
@@ -421,12 +409,10 @@ namespace ElteRel
               // The deeper level returned the ring point it came through. That point becomes the
               // target, so this level adds the one wall leading to it.
               endpt = findfor.Clone();
-              foreach (PointH a in startpts)
+              foreach (PointH start in startpts)
               {
-                  PointH start = a;
-                  foreach (Wall w in walls)
+                  foreach (Wall wall in walls)
                   {
-                      Wall wall = w;
                       if ((wall.getStartpoint() == start && wall.getEndpoint() == endpt) ||
                             (wall.getEndpoint() == start && wall.getStartpoint() == endpt))
                       {
@@ -452,9 +438,8 @@ namespace ElteRel
       public void reCalcrossWall(PointH pt, List<Wall> walls)
       {
           List<Wall> crosswalls = new List<Wall>();
-          foreach (Wall w2 in walls)
+          foreach (Wall w in walls)
           {
-              Wall w = w2;
               if (w.getStartpoint() == pt || w.getEndpoint() == pt)
               {
                   crosswalls.Add(w);
@@ -464,15 +449,13 @@ namespace ElteRel
           if (crosswalls.Count < 2)
               return;
           List<List<DrawObject>> windowlist = new List<List<DrawObject>>();
-          foreach (Wall w2 in crosswalls)
+          foreach (Wall w in crosswalls)
           {
-              Wall w = w2;
               // The attached objects are copied before removal. They are restored later by
               // position, so windowlist[i] must stay matched to crosswalls[i].
               List<DrawObject> _objs = new List<DrawObject>();
-              foreach (DrawObject o2 in w.getwallobjs())
+              foreach (DrawObject o in w.getwallobjs())
               {
-                  DrawObject o = o2;
                   _objs.Add(o);
                   if (o.gettype() == Object_Type.wall_door)
                   {
@@ -492,13 +475,11 @@ namespace ElteRel
           // Corner geometry is recalculated only after every attachment has been removed.
           calShareWall(pt, crosswalls);
           int index = 0;
-          foreach (Wall w2 in crosswalls)
+          foreach (Wall w in crosswalls)
           {
-              Wall w = w2;
               List<DrawObject> _objs = windowlist[index];
-              foreach (DrawObject o2 in _objs)
+              foreach (DrawObject o in _objs)
               {
-                  DrawObject o = o2;
                   if (o.gettype() == Object_Type.wall_door)
                   {
                       w.addDoor(o as DOOR);
@@ -545,9 +526,8 @@ namespace ElteRel
           //查找与分割点构成90度的交点
           List<PointH> fenge = new List<PointH>();
 
-          foreach (Wall w in walls)
+          foreach (Wall w2 in walls)
           {
-              Wall w2 = w;
               if (!fenge.Contains(w2.getStartpoint()))
               {
                   fenge.Add(w2.getStartpoint());
@@ -560,9 +540,8 @@ namespace ElteRel
 
 
           List<PointH> fenge2 = new List<PointH>();
-          foreach (Wall w in m_curwallarray)
+          foreach (Wall w2 in m_curwallarray)
           {
-              Wall w2 = w;
               if (!fenge2.Contains(w2.getStartpoint()))
               {
                   fenge2.Add(w2.getStartpoint());
@@ -575,9 +554,8 @@ namespace ElteRel
           foreach (PointH pt in fenge)
           {
               PointH pt2 = pt;
-              foreach (Wall w in m_curwallarray)
+              foreach (Wall w2 in m_curwallarray)
               {
-                  Wall w2 = w;
                   // A zero angle between the two parts, start to pt and pt to end, means pt lies
                   // on the wall between its ends. That is the split condition.
                   if (pt2 != w2.getStartpoint() && pt2 != w2.getEndpoint() && CalTool.Get2LineAngle(w2.getStartpoint(), pt2, pt2, w2.getEndpoint()) == 0)
@@ -613,12 +591,10 @@ namespace ElteRel
 
 
 
-          foreach (PointH pt in fenge2)
+          foreach (PointH pt2 in fenge2)
           {
-              PointH pt2 = pt;
-              foreach (Wall w in walls)
+              foreach (Wall w2 in walls)
               {
-                  Wall w2 = w;
                   // This is the reverse pass: endpoints of existing walls split the newly drawn
                   // walls.
                   if (pt2 != w2.getStartpoint() && pt2 != w2.getEndpoint() && CalTool.Get2LineAngle(w2.getStartpoint(), pt2, pt2, w2.getEndpoint()) == 0)
@@ -675,9 +651,8 @@ namespace ElteRel
                       foreach (Room room1 in rooms)
                       {
                           newwaalls.Clear();
-                          foreach (Wall ww5 in room1.getwalls())
+                          foreach (Wall ww2 in room1.getwalls())
                           {
-                              Wall ww2 = ww5;
                               newwaalls.Add(ww2);//获取房间中所有的墙，并将分割墙移除
 
                           }
@@ -719,9 +694,8 @@ namespace ElteRel
 
               }
           }
-          foreach (Wall w in delfc)
+          foreach (Wall w2 in delfc)
           {
-              Wall w2 = w;
               {
                   // A wall is deleted only if the house still holds it, so a wall already removed
                   // is not deleted twice.
@@ -731,18 +705,16 @@ namespace ElteRel
                   }
               }
           }
-          foreach (PointH pt in p)
+          foreach (PointH pt2 in p)
           {
-              PointH pt2 = pt;
               // Each split or shared point gets its corner geometry and its attachments rebuilt.
               reCalcrossWall(pt2);
           }
 
 
           List<DrawObject> list2 = m_scene.getcurhouse().getObectList();
-          foreach (Wall w2 in newdellist)
+          foreach (Wall w in newdellist)
           {
-              Wall w = w2;
               m_curwallarray.Add(w);//将分割墙加入当前墙体列表
           }
           // m_curwallarray is emptied here, so the state is clear for the next drawing action.
@@ -767,9 +739,8 @@ namespace ElteRel
           Wall ynew = breakWall(w, pt); //ynew是破坏墙体生成的新墙体
           if (rooms.Count != 0)//原有墙体被分割
           {
-              foreach (Room r2 in rooms)
+              foreach (Room r3 in rooms)
               {
-                  Room r3 = r2;
                    List<Wall> newwalls = new List<Wall>();
                   foreach (Wall w2 in r3.getwalls()) //将分割出来的墙加入房间墙列表
                   {
@@ -798,9 +769,8 @@ namespace ElteRel
           if (lists.Count < 1)
               return;
           List<DrawObject> rooms = m_scene.getcurhouse().getRoomList();
-          foreach (DrawObject o in rooms)
+          foreach (Room room in rooms)
           {
-              Room room = (Room)o;
               List<PointH> pointHs = room.getgroundpts();
               GraphicsPath gp = new GraphicsPath();
               PointF[] arry = new PointF[room.getgroundpts().Count];
@@ -810,9 +780,8 @@ namespace ElteRel
               Region re = new Region(gp);
 
               bool isset = true;
-              foreach (Wall w in lists)
+              foreach (Wall wall in lists)
               {
-                  Wall wall = w;
                   PointH pt1 = wall.getStartpoint();
                   PointH pt2 = wall.getEndpoint();
                   PointH pointH = new PointH((pt1.X + pt2.X) / 2, (pt1.Y + pt2.Y) / 2);
@@ -891,9 +860,8 @@ namespace ElteRel
                   {
                       continue;
                   }
-                  foreach (Wall w in lists22)
+                  foreach (Wall wall in lists22)
                   {
-                      Wall wall = w;
                       if (lists2.Contains(wall))
                           continue;
                       PointH pt1 = wall.getStartpoint();
@@ -937,9 +905,8 @@ namespace ElteRel
               return;
 
           List<DrawObject> rooms = m_scene.getcurhouse().getRoomList();
-          foreach (DrawObject o in rooms)
+          foreach (Room room in rooms)
           {
-              Room room = (Room)o;
               List<PointH> pointHs = room.getgroundpts();
               GraphicsPath gp = new GraphicsPath();
               PointF[] arry = new PointF[room.getgroundpts().Count];
@@ -949,9 +916,8 @@ namespace ElteRel
               Region re = new Region(gp);
 
               bool isset = true;
-              foreach (Wall w in lists)
+              foreach (Wall wall in lists)
               {
-                  Wall wall = w;
                   PointH pt1 = wall.getStartpoint();
                   PointH pt2 = wall.getEndpoint();
                 
@@ -1025,9 +991,8 @@ namespace ElteRel
                   {
                       continue;
                   }
-                  foreach (Wall w in lists22)
+                  foreach (Wall wall in lists22)
                   {
-                      Wall wall = w;
                       if (lists2.Contains(wall))
                           continue;
                       PointH pt1 = wall.getStartpoint();

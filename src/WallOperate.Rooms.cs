@@ -29,9 +29,8 @@ namespace ElteRel
             #region 监测改墙是否在某个底面中，如果是，先行删除该房间
             // Only the first room that holds the whole chain is handled, because the loop ends in
             // a return. Rooms with fewer than two ground points are skipped.
-            foreach (DrawObject obj in roomlist)
+            foreach (Room optroom in roomlist)
             {
-                Room optroom = (Room)obj;
                 List<PointH> roompts = optroom.getgroundpts();
                 GraphicsPath grp = new GraphicsPath();
                 PointF[] pts = new PointF[roompts.Count];
@@ -152,9 +151,8 @@ namespace ElteRel
                     grp.AddLines(pts);
                     var region = new Region(grp);
                     bool isAll = true;
-                    foreach (var data in lwall)
+                    foreach (var loop in lwall)
                     {
-                        var loop = data;
                         // Reference equality on the list skips only this same candidate, not other
                         // candidates that hold the same walls.
                         if (un == loop) continue;
@@ -380,9 +378,8 @@ namespace ElteRel
         /// </summary>
         public bool FindPtShareWall(PointH startpt, PointH endpt, List<Wall> listwalls, List<Wall> otherwalls, List<PointH> pts, Wall exceptwall, ref List<List<Wall>> outwalls)
         {
-            foreach (Wall unWall in otherwalls)
+            foreach (var untuWall in otherwalls)
             {
-                var untuWall = unWall;
                 // The wall just walked along is skipped, so the search does not turn straight
                 // back.
                 if (untuWall == exceptwall) continue;
@@ -401,9 +398,8 @@ namespace ElteRel
                         // The chain is copied, so each result is independent of the shared list
                         // that the search keeps changing.
                         List<Wall> lwall = new List<Wall>();
-                        foreach (Wall ww in listwalls)
+                        foreach (Wall ww2 in listwalls)
                         {
-                            Wall ww2 = ww;
                             lwall.Add(ww2);
                         }
                         lwall.Add(untuWall);
@@ -412,18 +408,16 @@ namespace ElteRel
                     else
                     {
                         List<Wall> lwall = new List<Wall>();
-                        foreach (Wall ww1 in listwalls)
+                        foreach (Wall ww3 in listwalls)
                         {
-                            Wall ww3 = ww1;
                             lwall.Add(ww3);
                         }
                         lwall.Add(untuWall);
                         // The used wall is removed for deeper levels, so each wall appears at most
                         // once per chain.
                         List<Wall> lrestWalls = new List<Wall>();
-                        foreach (Wall wsusp in otherwalls)
+                        foreach (Wall wsusp1 in otherwalls)
                         {
-                            Wall wsusp1 = wsusp;
 
                             if (wsusp1 == untuWall) continue;
                             lrestWalls.Add(wsusp1);
@@ -599,9 +593,8 @@ namespace ElteRel
                 float areaSum = 0;
                 House tempH = m_scene.getcurhouse();
                 List<DrawObject> listroom = tempH.getRoomList();
-                foreach (DrawObject item in listroom)
+                foreach (Room temprro in listroom)
                 {
-                    Room temprro = (Room)item;
                     if (temprro.getground() != null)
                     {
                         areaSum += temprro.getground().areal;

@@ -255,9 +255,8 @@ namespace ElteRel
                 // A house point that lies strictly inside a drawn wall splits that drawn wall. The
                 // angle test with a result of exactly 0.0 means the point is collinear with the
                 // wall ends.
-                foreach (PointH bpt in houseAllPointArray)
+                foreach (PointH pt in houseAllPointArray)
                 {
-                    PointH pt = bpt;
                     foreach (Wall bw in m_curwallarray)
                     {
                         curw = bw;
@@ -291,9 +290,8 @@ namespace ElteRel
                 // This is the same test the other way round: ends of drawn walls that fall inside
                 // existing house walls split those house walls, and the new halves are added to
                 // the scene at once.
-                foreach (PointH bpt1 in curWallAllPts)
+                foreach (PointH pt1 in curWallAllPts)
                 {
-                    PointH pt1 = bpt1;
                     foreach (Wall bw1 in curHouseWallArray)
                     {
                         curw = bw1;
@@ -327,12 +325,10 @@ namespace ElteRel
                 // dropped, so the scene gets no second copy. The house walls are put back
                 // afterwards so the room still lists them.
                 List<Wall> bw1 = new List<Wall>();
-                foreach (Wall bw2 in curHouseWallArray)
+                foreach (Wall temh in curHouseWallArray)
                 {
-                    Wall temh = bw2;
-                    foreach (Wall bw3 in m_curwallarray)
+                    foreach (Wall temh1 in m_curwallarray)
                     {
-                        Wall temh1 = bw3;
                         if ((temh.getStartpoint() == temh1.getStartpoint() && temh.getEndpoint() == temh1.getEndpoint())
                             || (temh.getEndpoint() == temh1.getStartpoint() && temh.getStartpoint() == temh1.getEndpoint()))
                         {
@@ -349,9 +345,8 @@ namespace ElteRel
                 }
                 // Joints are recomputed only after all new walls have been added, so each break
                 // point sees every wall that meets there.
-                foreach (PointH bpt in breakarray)
+                foreach (PointH pt in breakarray)
                 {
-                    PointH pt = bpt;
                     reCalcrossWall(pt);
                 }
                 foreach (Wall bw2 in bw1)
@@ -376,9 +371,8 @@ namespace ElteRel
         {
             List<Wall> curHouseWallArray = m_scene.getcurhouse().getWallList(true);
             List<Wall> sharedWalls = new List<Wall>();
-            foreach (Wall bw in curHouseWallArray)
+            foreach (Wall wall in curHouseWallArray)
             {
-                Wall wall = bw;
                 if (wall.getStartpoint() == pt || wall.getEndpoint() == pt)
                 {
                     sharedWalls.Add(wall);
@@ -530,9 +524,8 @@ namespace ElteRel
                     {
                         Wall tempw = (Wall)hit.m_hitobject;
                         List<Room> tem = curselectroom.getRoomsByWall(tempw);
-                        foreach (Room br in tem)
+                        foreach (Room temp in tem)
                         {
-                            Room temp = br;
                             if (!m_selectrooms.Contains(temp))
                             {
                                 m_selectrooms.Add(temp);
@@ -566,9 +559,8 @@ namespace ElteRel
                         MouseClickState = 5;/// 监听鼠标位置，进行一边黏连
                     }
 
-                    foreach (Wall bw in m_lastwallarray)
+                    foreach (Wall wall in m_lastwallarray)
                     {
-                        Wall wall = bw;
                         wall.setfirstpoint();
                         wall.setlastpoint();
                     }
@@ -604,9 +596,8 @@ namespace ElteRel
                             m_CurWall.setstartPoint(tempPoint);
 
                             List<Wall> arrr1 = new List<Wall>();
-                            foreach (Wall bw in m_lastwallarray)
+                            foreach (Wall temw in m_lastwallarray)
                             {
-                                    Wall temw = bw;
                                     arrr1.Add(temw);
                             }
                             bool gth = WallOverlappingWalls(m_CurWall, arrr1);
@@ -681,9 +672,8 @@ namespace ElteRel
                     {
                         Wall temw = (Wall)hit.m_hitobject;
                         List<Room> tem = selectnew.getRoomsByWall(temw);
-                        foreach (Room br in tem)
+                        foreach (Room temp in tem)
                         {
-                            Room temp = br;
                             if (!temprooms.Contains(temp))
                             {
                                 temprooms.Add(temp);
@@ -693,12 +683,10 @@ namespace ElteRel
                     }
 
                     //反选当前选中房间--根据当前选中点获取最终绑定的房间        
-                    foreach (Room br in m_selectrooms)
+                    foreach (Room temp in m_selectrooms)
                     {
-                        Room temp = br;
-                        foreach (Room br1 in temprooms)
+                        foreach (Room temps in temprooms)
                         {
-                            Room temps = br1;
                             if (temp == temps)
                             {
                                 m_curRoom = temp;
@@ -790,9 +778,8 @@ namespace ElteRel
                         m_CurWall.setstartPoint(tempPoint);
 
                         List<Wall> arrr1 = new List<Wall>();
-                        foreach (Wall bw1 in m_lastwallarray)
+                        foreach (Wall temw in m_lastwallarray)
                         {
-                            Wall temw = bw1;
                             arrr1.Add(temw);
                         }
                         bool gth = WallOverlappingWalls(m_CurWall, arrr1);
@@ -848,9 +835,8 @@ namespace ElteRel
                         List<Wall> arrr1 = new List<Wall>();
 
                         m_CurWall.setstartPoint(tempPoint);
-                        foreach (Wall bw in m_lastwallarray)
+                        foreach (Wall temw in m_lastwallarray)
                         {
-                            Wall temw = bw;
                             arrr1.Add(temw);
                         }
                         bool gth = WallOverlappingWalls(m_CurWall, arrr1);
@@ -889,12 +875,10 @@ namespace ElteRel
                 Wall w = (Wall)hit.m_hitobject;
                 Room newroom = new Room(m_scene, "房间temp");
                 m_selectrooms = newroom.getRoomsByWall(m_CurWall);
-                foreach (Room br1 in m_selectrooms)
+                foreach (Room temp1 in m_selectrooms)
                 {
-                    Room temp1 = br1;
-                    foreach (Room br2 in newroom.getRoomsByWall(w))
+                    foreach (Room tems in newroom.getRoomsByWall(w))
                     {
-                        Room tems = br2;
                         if (temp1 == tems)
                         {
                             m_curRoom = temp1;
@@ -949,9 +933,8 @@ namespace ElteRel
         /// </summary>
         public void separateRoom(PointH startPt, PointH endPt, List<Wall> walls, ref List<Wall> array1)
         {
-            foreach (Wall bw in walls)
+            foreach (Wall curwall in walls)
             {
-                Wall curwall = bw;
                 if (curwall.getStartpoint() == startPt || curwall.getEndpoint() == startPt)
                 {
                     array1.Add(curwall);

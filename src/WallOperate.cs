@@ -401,9 +401,8 @@ namespace ElteRel
             List<Wall> StartWalls=  new List<Wall >();
             List<Wall> EndWalls = new List<Wall>();
 
-            foreach (DrawObject db in m_scene.getcurhouse().getWallList(true))
+            foreach (Wall cwall in m_scene.getcurhouse().getWallList(true))
             {
-                Wall cwall = (Wall)db;
                 if (cwall == delwall)
                 {
 
@@ -440,9 +439,8 @@ namespace ElteRel
                 Room newroomx = relationRoom[0];
                 Room newroomy = relationRoom[1];
                 List<Wall> newwallarray = new List<Wall>();
-                foreach (DrawObject dw in newroomx.getwalls())
+                foreach (Wall w in newroomx.getwalls())
                 {
-                    Wall w = (Wall)dw;
                     if (w == delwall)
                     {
                         continue;
@@ -460,9 +458,8 @@ namespace ElteRel
 
                     }
                 }
-                foreach (DrawObject tempdo in newroomy.getwalls())
+                foreach (Wall w in newroomy.getwalls())
                 {
-                    Wall w = (Wall)tempdo;
                     if (w == delwall)
                     {
                         continue;
