@@ -415,8 +415,6 @@ namespace ElteRel
         /// <returns></returns>
         public bool IsWallinRoom(Wall wall)
         {
-            PointH wallstpoint = wall.getStartpoint();
-            PointH wallendpoint = wall.getEndpoint();
             foreach (Wall w in m_walls)
             {
                 if (w.Equals(wall))
@@ -1192,7 +1190,6 @@ namespace ElteRel
                         curPt = areapts[i];
                         afterPt = areapts[i + 1];
                     }
-                    bool inLine = CalTool.Get_PointInLine(prevPt, afterPt, curPt);
                     float len = CalTool.GetLengthPtToLine(prevPt, afterPt, (PointF)curPt);
                     if (len == 0)
                     {

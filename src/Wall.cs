@@ -473,7 +473,6 @@ namespace ElteRel
                         !ScenseBase.CalTool.TestPointH(m_end1) || !ScenseBase.CalTool.TestPointH(m_end2) || !ScenseBase.CalTool.TestPointH(m_start2))
                     {
                         Fill_Center_Wall();
-                        List<Wall> allwall = m_scene.getWallList();
                     }
 
 
@@ -555,7 +554,6 @@ namespace ElteRel
         /// </summary>
         public override bool onhitrect(RectangleF selectrec)
         {
-            GraphicsPath g = new GraphicsPath();
 
             if (selectrec.Contains(this.m_start1)
                 && selectrec.Contains(this.m_start2)
@@ -1275,7 +1273,6 @@ namespace ElteRel
         public override void New_DrawSmallMap(Graphics smallgrap, PointH center)
         {
             Color co = this.m_linecolor;
-            Color cd = Color.FromArgb(102, 102, 102);
             Pen p = new Pen(co, 10);
             SolidBrush item = new SolidBrush(Color.FromArgb(102, 102, 102));
             if (this.N_WallType == WallType.Wall_Arc)
@@ -3856,7 +3853,6 @@ namespace ElteRel
 
                 PointH new_startPt = new PointH();
                 PointH new_endPt = new PointH();
-                PointH temp = new PointH();
                 // With no neighbour the end follows the drag, with one it meets that wall's line,
                 // and with two it meets their crossing. With three or more, the two neighbours
                 // closest in angle on each side are chosen first.
@@ -3940,7 +3936,6 @@ namespace ElteRel
             foreach (Room r in rooms)
             {
                 List<Wall> newroomWS = new List<Wall>();
-                List<DrawObject> ground = m_scene.getObjList("ground");
                 deadWall.ForEach(x => r.getwalls().Remove(x));
                 r.getwalls().ForEach(x => newroomWS.Add(x));
                 r.YYF_SetWalls(newroomWS, r.RoomGround);
@@ -4397,7 +4392,6 @@ namespace ElteRel
                 }
                 else
                 {
-                    double angs = System.Math.Round(ang, 4) * 57.3;
                 }
             }
             return p;
@@ -4581,8 +4575,6 @@ namespace ElteRel
             }
             //计算起点
             PointH newp = new PointH();
-            PointH p1 = ScenseBase.CalTool.GetClosePt(m_start1, m_end1, m_start2, true);
-            PointH p2 = ScenseBase.CalTool.GetClosePt(m_start2, m_end2, m_start1, true);
             if (startouterwall)
             {
                 foreach (Wall w in m_scene.getcurhouse().getWallList(true))
@@ -4695,8 +4687,6 @@ namespace ElteRel
             }
             //计算终点 
             PointH newp1 = new PointH();
-            PointH _p1 = ScenseBase.CalTool.GetClosePt(m_start1, m_end1, m_end2, true);
-            PointH _p2 = ScenseBase.CalTool.GetClosePt(m_start2, m_end2, m_end1, true);
             if (endouterwall)
             {
                 foreach (Wall w in m_scene.getcurhouse().getWallList(true))

@@ -64,7 +64,6 @@ namespace ElteRel
         {
             if (m_CurWall != null)
             {
-                string le = textlen.Text;
                 // Clones keep the calculation off the dimension line's own points, which the wall
                 // move may update.
                 PointH startpoint_le = textlen.startPt.Clone();
@@ -80,7 +79,6 @@ namespace ElteRel
                 // typed and current length; e.g. current 3000, typed 3500 moves it 500 outward,
                 // typed 2500 moves it 500 back.
                 PointH re_2 = CalTool.Get_PointMovePoint(endpoint_le, startpoint_le, d_1 - d_2);
-                PointH PoMove_1 = new PointH(re_2.X - startpoint_le.X, re_2.Y - startpoint_le.Y);
 
                 YYF_NewWallMove_AloneWall(endpoint_le, re_2, m_CurWall);//直接移动图形
 

@@ -253,7 +253,6 @@ namespace ElteRel
             }
 
             PointH iscrosspt = new PointH();
-            float angle=ScenseBase.  CalTool.Get2LineAngle(pt_b, pt_a, pt_c, pt_d);
             // Nearly parallel side lines on walls of different styles are left unjoined.
             if (ScenseBase.CalTool.Get2LineAngle(pt_b, pt_a, pt_c, pt_d)<0.001 && onewall1.getwallstyle().m_name !=onewall2.getwallstyle().m_name)
             {

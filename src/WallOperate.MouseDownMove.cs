@@ -278,7 +278,6 @@ namespace ElteRel
         }
         public void SetDim(Wall optwall, bool showtext)
         {
-            List<Wall> walllist = m_scene.getcurhouse().getWallList(true);
             m_scene.ResetTempObject();
             if (optwall.N_WallType == WallType.CYNENOR_WALLTYPE_GENERAL)
             {

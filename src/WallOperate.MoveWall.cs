@@ -65,8 +65,8 @@ namespace ElteRel
                  {
                      float issurestartwall=1000;
                      float issureendwall=1000;
-                     PointH issuestartpt = CalTool.GetClosePt(movestart, moveend, NewStartPT, false, ref issurestartwall);
-                     PointH issueendpt = CalTool.GetClosePt(movestart, moveend, NewEndPT, false, ref issureendwall);
+                     CalTool.GetClosePt(movestart, moveend, NewStartPT, false, ref issurestartwall);
+                     CalTool.GetClosePt(movestart, moveend, NewEndPT, false, ref issureendwall);
                      if (issurestartwall <= 400 && issureendwall <= 400)
                      {
                          MoveWallIsError = 3;
@@ -84,7 +84,6 @@ namespace ElteRel
 
 
 
-             List<Wall> walllistln = new List<Wall>();
              List<Room> NeedRecaltRooms = new List<Room>();
              int optCommand = 0;//命令有 代号和意义见Command_IS_XXX
              PointH StartCrossPT = new PointH();
@@ -630,7 +629,6 @@ namespace ElteRel
              // still in the scene's wall list, keeping its ground.
              foreach (Room Room in rooms)
              {
-                 List<DrawObject> listground = m_scene.getObjList("ground");
                  //回收有用墙体
                  List<Wall> newroomWS = new List<Wall>();
                   delWalls.ForEach(delwall => Room.getwalls().Remove(delwall)); 

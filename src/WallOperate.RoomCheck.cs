@@ -152,7 +152,6 @@ namespace ElteRel
 
 
                   //老墙不改变
-                  List<Wall> dellist4 = new List<Wall>();
                   if (isneworold)
                   {
                       m_scene.getcurhouse().AddRoom(m_createroom);
@@ -712,20 +711,17 @@ namespace ElteRel
           }
 
 
-          List<DrawObject> list2 = m_scene.getcurhouse().getObectList();
           foreach (Wall w in newdellist)
           {
               m_curwallarray.Add(w);//将分割墙加入当前墙体列表
           }
           // m_curwallarray is emptied here, so the state is clear for the next drawing action.
           m_curwallarray.Clear();//清空当前墙体列表，以备后用
-          List<DrawObject> list22 = m_scene.getcurhouse().getObectList();
 
           // A fresh empty room replaces the working room before redraw and FinishCreate run.
           m_createroom = new Room(m_scene, "房间");//生成房间
           redraw();
           FinishCreate();
-          List<DrawObject> list12 = m_scene.getcurhouse().getObectList();
       }
 
       /// <summary>
@@ -771,7 +767,6 @@ namespace ElteRel
           List<DrawObject> rooms = m_scene.getcurhouse().getRoomList();
           foreach (Room room in rooms)
           {
-              List<PointH> pointHs = room.getgroundpts();
               GraphicsPath gp = new GraphicsPath();
               PointF[] arry = new PointF[room.getgroundpts().Count];
               for (int i = 0; i < arry.Length; i++)
@@ -907,7 +902,6 @@ namespace ElteRel
           List<DrawObject> rooms = m_scene.getcurhouse().getRoomList();
           foreach (Room room in rooms)
           {
-              List<PointH> pointHs = room.getgroundpts();
               GraphicsPath gp = new GraphicsPath();
               PointF[] arry = new PointF[room.getgroundpts().Count];
               for (int i = 0; i < arry.Length; i++)

@@ -875,7 +875,6 @@ namespace ElteRel
                 // GetMinLength also checks the last edge.
                 allpts1.Add(allpts1[0]);
 
-                var rect = cursusp.getRect();
                 var rpt1 = CalTool.GetPointCenter(cursusp.getstart1point(), cursusp.getend1point());//SMI结束点
                 var rpt2 = CalTool.GetPointCenter(cursusp.getstart2point(), cursusp.getend2point());//SMI移动点
 

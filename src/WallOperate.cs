@@ -297,7 +297,7 @@ namespace ElteRel
 
                     // If the type string does not parse, TryParse leaves newType at
                     // default(WallType), and whichever branch matches that value still runs.
-                    bool isB = Enum.TryParse(m_scene.New_ClickMessage.N_WallType, out newType);
+                    Enum.TryParse(m_scene.New_ClickMessage.N_WallType, out newType);
                     
                     if (newType == WallType.CYNENOR_WALLTYPE_ALONEWALL)
                     {
@@ -527,7 +527,6 @@ namespace ElteRel
                         angle = Convert.ToSingle (-prtangle /180 * Math.PI );
                         PointH endpt = m_lastwall.getEndpoint();
                         float lenth = Convert.ToSingle(CalTool.GetLineLength(m_CurWall.getStartpoint(), m_CurWall.getEndpoint()));
-                        PointH crossPoint = CalTool.New_CalPoint_ByAngAndLenth(endpt, lenth, angle);
                         // These lengths are worked out with y pointing up and then y is subtracted
                         // for the screen. The CalPoint result above is not used.
                         float Tempx = (float)(lenth * Math.Cos(angle));
@@ -662,7 +661,6 @@ namespace ElteRel
         }
         public override void OnDragEnter(object sender, DragEventArgs e)
         {
-            DragEventArgs eventdrag = e;
        
         }
         public override void ActCommand(string strcommand)
