@@ -1279,21 +1279,21 @@ namespace ElteRel
             {
 
                 float f = this.N_ArcPoint.N_Radius;
-                float num = Convert.ToSingle(f * 2f);
-                if (f <= 0f || num <= 0f)
+                float size = f * 2f;
+                if (f <= 0f || size <= 0f)
                 {
                     p.Dispose();
                     item.Dispose();
                     return;
                 }
-                float left = Convert.ToSingle(this.N_ArcPoint.N_RCenterPT.X - f);
-                float top = Convert.ToSingle(this.N_ArcPoint.N_RCenterPT.Y - f);
+                float left = this.N_ArcPoint.N_RCenterPT.X - f;
+                float top = this.N_ArcPoint.N_RCenterPT.Y - f;
 
                 p.Color = item.Color;
                 p.Width = this.wallwidth;
                 p.SetLineCap(System.Drawing.Drawing2D.LineCap.Round, System.Drawing.Drawing2D.LineCap.Round,
                                                             System.Drawing.Drawing2D.DashCap.Round);
-                smallgrap.DrawArc(p, left, top, num, num, N_ArcPoint.N_StartAng, N_ArcPoint.N_EndAng);
+                smallgrap.DrawArc(p, left, top, size, size, N_ArcPoint.N_StartAng, N_ArcPoint.N_EndAng);
             }
             else
             {
@@ -1414,9 +1414,9 @@ namespace ElteRel
                 }
                 float fAngleRadius = this.N_ArcPoint.N_Radius;
 
-                float size = Convert.ToSingle(fAngleRadius * 2f);
-                float left = Convert.ToSingle(this.N_ArcPoint.N_RCenterPT.X - fAngleRadius);
-                float top = Convert.ToSingle(this.N_ArcPoint.N_RCenterPT.Y - fAngleRadius);
+                float size = fAngleRadius * 2f;
+                float left = this.N_ArcPoint.N_RCenterPT.X - fAngleRadius;
+                float top = this.N_ArcPoint.N_RCenterPT.Y - fAngleRadius;
 
                 bp.Width = this.wallwidth;
                 bp.SetLineCap(System.Drawing.Drawing2D.LineCap.Round, System.Drawing.Drawing2D.LineCap.Round,
@@ -1868,11 +1868,11 @@ namespace ElteRel
             {
                 float fAngleRadius = this.N_ArcPoint.N_Radius;
 
-                float size = Convert.ToSingle(fAngleRadius * 2f);
+                float size = fAngleRadius * 2f;
                 if (fAngleRadius > 0 || size > 0)
                 {
-                    float left = Convert.ToSingle(this.N_ArcPoint.N_RCenterPT.X - fAngleRadius);
-                    float top = Convert.ToSingle(this.N_ArcPoint.N_RCenterPT.Y - fAngleRadius);
+                    float left = this.N_ArcPoint.N_RCenterPT.X - fAngleRadius;
+                    float top = this.N_ArcPoint.N_RCenterPT.Y - fAngleRadius;
 
                     GraphicsPath g = new GraphicsPath();
                     g.AddArc(left, top, size, size, N_ArcPoint.N_StartAng, N_ArcPoint.N_EndAng);

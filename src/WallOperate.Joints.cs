@@ -57,7 +57,7 @@ namespace ElteRel
                     Ground oldground = (Ground)oneroom.getground().clone();
                     // The old floor is removed from the house before SetWalls builds a new one, so
                     // the room never has two floors.
-                    m_scene.getcurhouse().delObject((ScenseBase.DrawObject)oneroom.getground());
+                    m_scene.getcurhouse().delObject(oneroom.getground());
                     oneroom.SetWalls(tempwalls,null); //重算子地面数据
                 }
             }

@@ -532,8 +532,8 @@ namespace ElteRel
                     if (listwall.Count <= 1)
                     {
                         PointH cendp = new PointH();
-                        bool flag = CalTool.Get2LineCrossPt(listwall[0].getStartpoint(), listwall[0].getEndpoint(), m_CurWall.getStartpoint(), m_CurWall.getEndpoint(), true, ref cendp);
-                        if (flag)
+                        bool crossed = CalTool.Get2LineCrossPt(listwall[0].getStartpoint(), listwall[0].getEndpoint(), m_CurWall.getStartpoint(), m_CurWall.getEndpoint(), true, ref cendp);
+                        if (crossed)
                         {
                             // YYF_GetWallStartOrPoint picks which end of the existing wall to
                             // move: the start when it returns true, otherwise the end.
@@ -560,8 +560,8 @@ namespace ElteRel
                         // tested.
                         foreach (Wall yestwall in listwall)
                         {
-                            bool flag2231 = CalTool.Get2LineCrossPt(yestwall.getStartpoint(), yestwall.getEndpoint(), m_CurWall.getStartpoint(), m_CurWall.getEndpoint(), true, ref cendp);
-                            if (flag2231)
+                            bool crossed = CalTool.Get2LineCrossPt(yestwall.getStartpoint(), yestwall.getEndpoint(), m_CurWall.getStartpoint(), m_CurWall.getEndpoint(), true, ref cendp);
+                            if (crossed)
                             {
                                 cwalllist.Add(yestwall);
                             }
@@ -569,8 +569,8 @@ namespace ElteRel
                         if (cwalllist.Count <= 1)
                         {
                             Wall tempwall = cwalllist[0];
-                            bool flag = CalTool.Get2LineCrossPt(tempwall.getStartpoint(), tempwall.getEndpoint(), m_CurWall.getStartpoint(), m_CurWall.getEndpoint(), true, ref cendp);
-                            if (flag)
+                            bool crossed = CalTool.Get2LineCrossPt(tempwall.getStartpoint(), tempwall.getEndpoint(), m_CurWall.getStartpoint(), m_CurWall.getEndpoint(), true, ref cendp);
+                            if (crossed)
                             {
                                 // If the crossing is already an end point of the crossed wall, the
                                 // new wall only snaps to it. Otherwise the crossed wall is split
@@ -637,8 +637,8 @@ namespace ElteRel
                     // The new wall starts where its line crosses the clicked wall's line. The
                     // clicked wall is only split when that crossing is not already one of its
                     // ends.
-                    bool flag = CalTool.Get2LineCrossPt(wall.getStartpoint(), wall.getEndpoint(), m_CurWall.getStartpoint(), m_CurWall.getEndpoint(), true, ref tempp);
-                    if (flag)
+                    bool crossed = CalTool.Get2LineCrossPt(wall.getStartpoint(), wall.getEndpoint(), m_CurWall.getStartpoint(), m_CurWall.getEndpoint(), true, ref tempp);
+                    if (crossed)
                     {
                         m_CurWall.setstartPoint(tempp);
                         // == is used to compare PointH values here. That is value equality only if
@@ -704,8 +704,8 @@ namespace ElteRel
                     if (listwall.Count <= 1)
                     {
                         PointH cendp = new PointH();
-                        bool flag = CalTool.Get2LineCrossPt(listwall[0].getStartpoint(), listwall[0].getEndpoint(), m_CurWall.getStartpoint(), m_CurWall.getEndpoint(), true, ref cendp);
-                        if (flag)
+                        bool crossed = CalTool.Get2LineCrossPt(listwall[0].getStartpoint(), listwall[0].getEndpoint(), m_CurWall.getStartpoint(), m_CurWall.getEndpoint(), true, ref cendp);
+                        if (crossed)
                         {
                             // Here the end to move is chosen from the current snap point rather
                             // than from the last hit point.
@@ -729,8 +729,8 @@ namespace ElteRel
                         List<Wall> cwalllist = new List<Wall>();
                         foreach (Wall yestwall in listwall)
                         {
-                            bool flag2231 = CalTool.Get2LineCrossPt(yestwall.getStartpoint(), yestwall.getEndpoint(), m_CurWall.getStartpoint(), m_CurWall.getEndpoint(), true, ref cendp);
-                            if (flag2231)
+                            bool crossed = CalTool.Get2LineCrossPt(yestwall.getStartpoint(), yestwall.getEndpoint(), m_CurWall.getStartpoint(), m_CurWall.getEndpoint(), true, ref cendp);
+                            if (crossed)
                             {
                                 cwalllist.Add(yestwall);
                             }
@@ -738,8 +738,8 @@ namespace ElteRel
                         if (cwalllist.Count <= 1)
                         {
                             Wall tempwall = cwalllist[0];
-                            bool flag = CalTool.Get2LineCrossPt(tempwall.getStartpoint(), tempwall.getEndpoint(), m_CurWall.getStartpoint(), m_CurWall.getEndpoint(), true, ref cendp);
-                            if (flag)
+                            bool crossed = CalTool.Get2LineCrossPt(tempwall.getStartpoint(), tempwall.getEndpoint(), m_CurWall.getStartpoint(), m_CurWall.getEndpoint(), true, ref cendp);
+                            if (crossed)
                             {
                                 if (tempwall.YYF_GetAllPoint().Contains(cendp))
                                 {
@@ -790,8 +790,8 @@ namespace ElteRel
                     PointH tempp = new PointH();
                     // The end of the new wall is placed at the crossing with the clicked wall. If
                     // the lines do not cross, no split is made, but drawing still finishes.
-                    bool flag = CalTool.Get2LineCrossPt(wall.getStartpoint(), wall.getEndpoint(), m_CurWall.getStartpoint(), m_CurWall.getEndpoint(), true, ref tempp);
-                    if (flag)
+                    bool crossed = CalTool.Get2LineCrossPt(wall.getStartpoint(), wall.getEndpoint(), m_CurWall.getStartpoint(), m_CurWall.getEndpoint(), true, ref tempp);
+                    if (crossed)
                     {
                         m_CurWall.setendPoint(tempp);
                         Wall newwall = breakWall(wall, tempp);

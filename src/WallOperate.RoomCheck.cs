@@ -103,8 +103,8 @@ namespace ElteRel
                       if (m_createroom.getgroundpts().Contains(w.getStartpoint()) && m_createroom.getgroundpts().Contains(w.getEndpoint()))
                       {
                           // Example: ends (0,0) and (100,0) give the test point (50,0).
-                          PointH pointH = new PointH((w.getStartpoint().X + w.getEndpoint().X) / 2, (w.getStartpoint().Y + w.getEndpoint().Y) / 2);
-                          if (re.IsVisible(pointH))
+                          PointH midpoint = new PointH((w.getStartpoint().X + w.getEndpoint().X) / 2, (w.getStartpoint().Y + w.getEndpoint().Y) / 2);
+                          if (re.IsVisible(midpoint))
                           {
                               isneworold = false;
                               //老墙出，
@@ -206,50 +206,48 @@ namespace ElteRel
                           // The loop finds up to two distinct points where the searched path meets
                           // the conflicting walls. The part of lists2 between them is what the
                           // loop below keeps.
-                          PointH pointH = null;
-                          PointH pointH2 = null;
-                          foreach (Wall o in lists2)
+                          PointH walkPoint = null;
+                          PointH endJunction = null;
+                          foreach (Wall w in lists2)
                           {
-                              Wall w = o;
-                              foreach (Wall o2 in jieoldwall2)
+                              foreach (Wall w2 in jieoldwall2)
                               {
-                                  Wall w2 = o2;
 
-                                  if (o2 == o)
+                                  if (w2 == w)
                                   {
                                       continue;
                                   }
                                   if (w.getStartpoint() == w2.getStartpoint() || w.getStartpoint() == w2.getEndpoint())
                                   {
-                                      if (pointH == null)
+                                      if (walkPoint == null)
                                       {
-                                          pointH = w.getStartpoint();
+                                          walkPoint = w.getStartpoint();
                                       }
-                                      else if (pointH2 == null)
+                                      else if (endJunction == null)
                                       {
-                                          if (pointH != w.getStartpoint())
+                                          if (walkPoint != w.getStartpoint())
                                           {
-                                              pointH2 = w.getStartpoint();
+                                              endJunction = w.getStartpoint();
                                           }
                                       }
                                   }
                                   if (w.getEndpoint() == w2.getStartpoint() || w.getEndpoint() == w2.getEndpoint())
                                   {
-                                      if (pointH == null)
+                                      if (walkPoint == null)
                                       {
-                                          pointH = w.getEndpoint();
+                                          walkPoint = w.getEndpoint();
                                       }
-                                      else if (pointH2 == null)
+                                      else if (endJunction == null)
                                       {
-                                          if (pointH != w.getEndpoint())
+                                          if (walkPoint != w.getEndpoint())
                                           {
-                                              pointH2 = w.getEndpoint();
+                                              endJunction = w.getEndpoint();
                                           }
                                       }
                                   }
                                   
                               }
-                              if (pointH != null && pointH2 != null)
+                              if (walkPoint != null && endJunction != null)
                               {
                                   break;
                               }
@@ -258,14 +256,14 @@ namespace ElteRel
 
 
                           List<Wall> oldlist = new List<Wall>();
-                          // The walk starts at pointH. If the loop above found no junction, pointH is
+                          // The walk starts at walkPoint. If the loop above found no junction, walkPoint is
                           // null, the walk finds no wall and no room is made from lists2.
-                          PointH pt2 = pointH == null ? null : pointH.Clone();
+                          PointH pt2 = walkPoint == null ? null : walkPoint.Clone();
                           Wall lastwall = null;
                           bool isover = false;
                           
-                          // The walk follows lists2 wall by wall from pointH until it reaches
-                          // pointH2. If it gets stuck, the walls walked so far are dropped from
+                          // The walk follows lists2 wall by wall from walkPoint until it reaches
+                          // endJunction. If it gets stuck, the walls walked so far are dropped from
                           // lists2 and the walk ends.
                           do
                           {
@@ -277,12 +275,12 @@ namespace ElteRel
                                   // along the same wall.
                                   if (oldlist.Contains(o))//去重
                                       continue;
-                                  if (pointH == o.getStartpoint() || pointH == o.getEndpoint())
+                                  if (walkPoint == o.getStartpoint() || walkPoint == o.getEndpoint())
                                   {
                                       oldlist.Add(o);
                                       lastwall = o;
-                                      pointH = o.GetOtherPoint(pointH, true);
-                                      if(pointH==pointH2)
+                                      walkPoint = o.GetOtherPoint(walkPoint, true);
+                                      if(walkPoint==endJunction)
                                       {
                                           isover=true;
                                       }
@@ -297,7 +295,7 @@ namespace ElteRel
                                       lists2.Remove(o);
                                   }
                                   oldlist.Clear();
-                                  pointH = pt2 == null ? null : pt2.Clone();
+                                  walkPoint = pt2 == null ? null : pt2.Clone();
                                   isover = true;
                               }
 
@@ -779,9 +777,9 @@ namespace ElteRel
               {
                   PointH pt1 = wall.getStartpoint();
                   PointH pt2 = wall.getEndpoint();
-                  PointH pointH = new PointH((pt1.X + pt2.X) / 2, (pt1.Y + pt2.Y) / 2);
+                  PointH midpoint = new PointH((pt1.X + pt2.X) / 2, (pt1.Y + pt2.Y) / 2);
                   // The room is chosen only if the midpoint of every drawn wall lies inside it.
-                  if (!re.IsVisible(pointH))
+                  if (!re.IsVisible(midpoint))
                   {
                       isset = false;
                       break;
@@ -792,11 +790,11 @@ namespace ElteRel
               if (!isset)
                   continue;
               {
-                  PointH pointH = lists[0].getStartpoint();
-                  PointH pointH2 = lists[lists.Count - 1].getEndpoint();
+                  PointH chainStart = lists[0].getStartpoint();
+                  PointH chainEnd = lists[lists.Count - 1].getEndpoint();
                   List<Wall> allwalls = room.getwalls();
 
-                  List<List<Wall>> objlist2 = findroomwalls(pointH, pointH2, lists, allwalls);
+                  List<List<Wall>> objlist2 = findroomwalls(chainStart, chainEnd, lists, allwalls);
 
                   foreach (List<Wall> objlist_in in objlist2)
                   {
@@ -861,8 +859,8 @@ namespace ElteRel
                           continue;
                       PointH pt1 = wall.getStartpoint();
                       PointH pt2 = wall.getEndpoint();
-                      PointH pointH = new PointH((pt1.X + pt2.X) / 2, (pt1.Y + pt2.Y) / 2);
-                      if (re.IsVisible(pointH))
+                      PointH midpoint = new PointH((pt1.X + pt2.X) / 2, (pt1.Y + pt2.Y) / 2);
+                      if (re.IsVisible(midpoint))
                       {
                           isset = false;
                           break;
@@ -915,8 +913,8 @@ namespace ElteRel
                   PointH pt1 = wall.getStartpoint();
                   PointH pt2 = wall.getEndpoint();
                 
-                  PointH pointH=new PointH((pt1.X+pt2.X)/2,(pt1.Y+pt2.Y)/2);
-                  if (!re.IsVisible(pointH))
+                  PointH midpoint=new PointH((pt1.X+pt2.X)/2,(pt1.Y+pt2.Y)/2);
+                  if (!re.IsVisible(midpoint))
                   {
                       isset = false;
                       break;
@@ -927,11 +925,11 @@ namespace ElteRel
               if (!isset)
                   continue;
                   {
-                      PointH pointH = lists[0].getStartpoint();
-                      PointH pointH2 = lists[lists.Count - 1].getEndpoint();
+                      PointH chainStart = lists[0].getStartpoint();
+                      PointH chainEnd = lists[lists.Count - 1].getEndpoint();
                       List<Wall> allwalls = room.getwalls();
 
-                      List<List<Wall>> objlist2 = findroomwalls(pointH, pointH2, lists, allwalls);
+                      List<List<Wall>> objlist2 = findroomwalls(chainStart, chainEnd, lists, allwalls);
 
                       // The old room goes before its parts are added, so the floors do not
                       // overlap.
@@ -991,8 +989,8 @@ namespace ElteRel
                           continue;
                       PointH pt1 = wall.getStartpoint();
                       PointH pt2 = wall.getEndpoint();
-                      PointH pointH = new PointH((pt1.X + pt2.X) / 2, (pt1.Y + pt2.Y) / 2);
-                      if (re.IsVisible(pointH))
+                      PointH midpoint = new PointH((pt1.X + pt2.X) / 2, (pt1.Y + pt2.Y) / 2);
+                      if (re.IsVisible(midpoint))
                       {
                           isset = false;
                           break;

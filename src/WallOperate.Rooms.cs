@@ -451,10 +451,10 @@ namespace ElteRel
         {
             keydown = keydown.ToLower();
             //判断是不是数字
-            int num;
+            int digit;
             // A single digit key counts as a number, and the typed digit becomes the first
             // character in the box.
-            if (int.TryParse(keydown, out num))
+            if (int.TryParse(keydown, out digit))
             {
                 if (m_CurWall != null && m_CurWall.m_textline != null)
                 {
