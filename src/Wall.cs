@@ -436,7 +436,7 @@ namespace ElteRel
                     // When m_WallDrawType is 0 the reported hit point is the centreline end.
                     // Otherwise it is the inner-face point from VALLELIA_CalWallMinLength, which
                     // must have been computed beforehand.
-                    if (this.m_scene.m_WallDrawType == 0)
+                    if (this.m_scene.m_WallDrawType == (int)WALL_DRAW_TYPE.WALL_CENTER)
                     {
                         hitinfo.m_hitpoint = m_start;
                         hitinfo.m_hitstate = HIT_STATE.HIT_POINT;
@@ -452,7 +452,7 @@ namespace ElteRel
                 }
                 else if (ReF.Contains(m_end))
                 {
-                    if (this.m_scene.m_WallDrawType == 0)
+                    if (this.m_scene.m_WallDrawType == (int)WALL_DRAW_TYPE.WALL_CENTER)
                     {
                         hitinfo.m_hitpoint = m_end;
                         hitinfo.m_hitstate = HIT_STATE.HIT_POINT;
@@ -1461,7 +1461,7 @@ namespace ElteRel
                 return;
             }
             VALLELIA_CalWallMinLength();
-            if (m_scene.m_WallDrawType == 0)
+            if (m_scene.m_WallDrawType == (int)WALL_DRAW_TYPE.WALL_CENTER)
             {
 
                 m_textline.startPt = m_start;
@@ -1483,7 +1483,7 @@ namespace ElteRel
                     m_textline.positionPt = new PointH(m_end2.X + (m_end2.X - this.m_end.X) * 2, m_end2.Y + (m_end2.Y - this.m_end.Y) * 2);
                 }
             }
-            else if (m_scene.m_WallDrawType == 1)
+            else if (m_scene.m_WallDrawType == (int)WALL_DRAW_TYPE.WALL_INSIDE)
             {
                 m_textline.startPt = Get_VALLELIAInStart();
                 m_textline.endPt = Get_VALLELIAInEnd();
@@ -4837,7 +4837,7 @@ namespace ElteRel
                 try
                 {
                     float newfLength = Convert.ToSingle(t.Text);
-                    if (m_scene.m_WallDrawType == 1)
+                    if (m_scene.m_WallDrawType == (int)WALL_DRAW_TYPE.WALL_INSIDE)
                     {
                         newfLength = newfLength + m_wallweigth;
                     }

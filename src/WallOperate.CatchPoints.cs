@@ -111,12 +111,12 @@ namespace ElteRel
 			float y = - (float)(length * Math.Sin(angle));
 			// Draw type 0 places the centre line from its start point. Draw type 1 places the
 			// inner line from start1 and then rejoins the previous wall.
-			if(m_scene.m_WallDrawType == 0)
+			if(m_scene.m_WallDrawType == (int)WALL_DRAW_TYPE.WALL_CENTER)
 			{
 				m_CurWall.setendPoint(new PointH(m_CurWall.getStartpoint().X + x,m_CurWall.getStartpoint().Y + y));
 				m_CurWall.Fill_Center_Wall();
 			}
-			else if(m_scene.m_WallDrawType == 1)
+			else if(m_scene.m_WallDrawType == (int)WALL_DRAW_TYPE.WALL_INSIDE)
 			{
 				m_CurWall.setend1point(new PointH(m_CurWall.getstart1point().X + x ,m_CurWall.getstart1point().Y + y));
 
@@ -175,7 +175,7 @@ namespace ElteRel
 				// After committing, a new zero-length wall starts at the committed wall's end, so
 				// the chain continues from there. Type 0 chains centre points and type 1 chains
 				// inner points.
-				if(m_scene.m_WallDrawType == 0)
+				if(m_scene.m_WallDrawType == (int)WALL_DRAW_TYPE.WALL_CENTER)
 				{
 					// Crossings are recalculated around the committed wall's start before the wall
 					// is replaced.

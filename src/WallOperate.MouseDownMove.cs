@@ -136,7 +136,7 @@ namespace ElteRel
                             FinishCreate();
                             return;
                         }
-                        if (m_scene.m_WallDrawType == 0)
+                        if (m_scene.m_WallDrawType == (int)WALL_DRAW_TYPE.WALL_CENTER)
                         {
                             Hitinfo hitinfo = New_HitWall(m_scene.YF_AddFirstPoint);
                             // Any hit on something other than a wall is treated as a click in open
@@ -164,7 +164,7 @@ namespace ElteRel
                             }
                             YYF_Last_Hitinfo = hitinfo;
                         }//内墙
-                        else if (m_scene.m_WallDrawType == 1)
+                        else if (m_scene.m_WallDrawType == (int)WALL_DRAW_TYPE.WALL_INSIDE)
                         {
                             Hitinfo hitinfo = YYF_InHit(m_scene.YF_AddFirstPoint);
                             if (hitinfo != null && hitinfo.m_hitobject.ClassName != "wall")
@@ -300,7 +300,7 @@ namespace ElteRel
 
                         lastwall.VALLELIAMouseClickWall = optwall;
                         lastwall.VALLELIAMouseClickWallOperate = this;
-                        if (m_scene.m_WallDrawType == 0)
+                        if (m_scene.m_WallDrawType == (int)WALL_DRAW_TYPE.WALL_CENTER)
                         {
                             lastwall.New_CalWallDim(true);
                             lastwall.New_SetShowDim(true, showtext);
@@ -331,7 +331,7 @@ namespace ElteRel
 
         public void YYF_CalDrawWall()
         {
-            if (m_scene.m_WallDrawType == 0)   //中墙
+            if (m_scene.m_WallDrawType == (int)WALL_DRAW_TYPE.WALL_CENTER)   //中墙
             {
                 Hitinfo curhitinfo = New_HitWall(m_scene.YF_AddFirstPoint);
                 // New_HitWall may return a chain. The first entry whose object is a wall becomes
@@ -493,7 +493,7 @@ namespace ElteRel
                 }
 
             }
-            else if (m_scene.m_WallDrawType == 1)   //内墙
+            else if (m_scene.m_WallDrawType == (int)WALL_DRAW_TYPE.WALL_INSIDE)   //内墙
             {
                 // Inner-line mode snaps with YYF_InHit rather than New_HitWall, and it only looks
                 // at the head of the chain.
@@ -907,7 +907,7 @@ namespace ElteRel
             }//point
             else if (m_CreateState == WALL_CREATE_STATE.WALL_CREATE_FIRST)
             {
-                if (m_scene.m_WallDrawType == 0)
+                if (m_scene.m_WallDrawType == (int)WALL_DRAW_TYPE.WALL_CENTER)
                 {
                     //捕捉到中轴线
                     PointH cutptt = YYF_CenterCatchPoint(screenCoord, 200);

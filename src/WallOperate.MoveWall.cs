@@ -102,7 +102,7 @@ namespace ElteRel
              // swapped when it is the end point.
              if (optCommand == 2 || optCommand2 == 2)
              {
-                 bool StarOppositepoint = (optCommand == 2) ? true : false;//startpoint 是不是相反点坐标。意思是  starCrossT==startpt
+                 bool StarOppositepoint = optCommand == 2;//startpoint 是不是相反点坐标。意思是  starCrossT==startpt
                  if (StarOppositepoint)
                  {
                      EndCrossPT = Command_IS_2(CurWallstartPT, CurWallEndPT, startPTWalls, endPTWalls, StartCrossPT, optCommand2, EndCrossPT, EndNeedOptWall, NeedRecaltRooms, CurWall);

@@ -556,7 +556,7 @@ namespace ElteRel
                 // WallDrawType 0 measures the length along the centre line. Any other value
                 // measures along face 1. A result equal to the start point means no length was
                 // entered, so nothing is added.
-                if (m_scene.m_WallDrawType == 0)
+                if (m_scene.m_WallDrawType == (int)WALL_DRAW_TYPE.WALL_CENTER)
                 {
                      nextpn = VALLELIA_CalWallEndPoint(m_CurWall.getStartpoint(), m_CurWall.getEndpoint(), len);
                     PointH s = m_CurWall.getStartpoint();
@@ -743,7 +743,7 @@ namespace ElteRel
                 m_CreateRoom = false;
                 m_scene.cancelSelect();
 
-                m_Createwall_Type = (m_scene.m_WallDrawType == 0 ? true : false);
+                m_Createwall_Type = m_scene.m_WallDrawType == (int)WALL_DRAW_TYPE.WALL_CENTER;
 
                 redraw();
                 DrawInit();
