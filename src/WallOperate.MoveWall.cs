@@ -63,11 +63,11 @@ namespace ElteRel
                  bool issuccess=CalTool.Get2LineCrossPt(NewStartPT, NewEndPT, movestart, moveend, true, ref moveCrossPT);
                  if (!issuccess)
                  {
-                     float issurestartwall=1000;
-                     float issureendwall=1000;
-                     CalTool.GetClosePt(movestart, moveend, NewStartPT, false, ref issurestartwall);
-                     CalTool.GetClosePt(movestart, moveend, NewEndPT, false, ref issureendwall);
-                     if (issurestartwall <= 400 && issureendwall <= 400)
+                     float startDistance=1000;
+                     float endDistance=1000;
+                     CalTool.GetClosePt(movestart, moveend, NewStartPT, false, ref startDistance);
+                     CalTool.GetClosePt(movestart, moveend, NewEndPT, false, ref endDistance);
+                     if (startDistance <= 400 && endDistance <= 400)
                      {
                          MoveWallIsError = 3;
                      }

@@ -18,7 +18,7 @@ namespace ElteRel
       /// Builds rooms from the chain of walls just drawn in lists. Used walls are removed from the
       /// candidate pool walls, so the caller's list is changed.
       /// </summary>
-      public void room20120224(List<Wall> lists, List<Wall> walls)
+      public void buildRoomsFromChain(List<Wall> lists, List<Wall> walls)
       {
           // An empty chain can form no outline, so nothing is done.
           if (lists.Count < 1)
