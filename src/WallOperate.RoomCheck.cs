@@ -256,8 +256,8 @@ namespace ElteRel
 
 
                           List<Wall> oldlist = new List<Wall>();
-                          // The walk starts at walkPoint. If the loop above found no junction, walkPoint is
-                          // null, the walk finds no wall and no room is made from lists2.
+                          // The walk starts at walkPoint. If the loop above found no junction,
+                          // walkPoint is null, the walk finds no wall and no room is made from lists2.
                           PointH pt2 = walkPoint == null ? null : walkPoint.Clone();
                           Wall lastwall = null;
                           bool isover = false;
